@@ -38,3 +38,32 @@ namespace Tests
 		}
 	}
 }
+
+namespace Tests
+{
+	public class GameTableTests
+	{
+		public GameTableTests()
+		{
+			TestData.UseTestTables();
+			new Shops();
+			new GameDefines();
+		}
+
+		[Fact]
+		public void ShopListsSplitByPlaceAndAd()
+		{
+			Assert.Equal(new[] { 401, 405 }, Shops.GetListForGameStartFix().Select(s => s.gimic_id));
+			Assert.Equal(new[] { 402 }, Shops.GetListForGameStartRandom().Select(s => s.gimic_id));
+			Assert.Equal(new[] { 403 }, Shops.GetListForNpcWithAd().Select(s => s.gimic_id));
+			Assert.Equal(new[] { 404 }, Shops.GetListForNpcWithoutAd().Select(s => s.gimic_id));
+		}
+
+		[Fact]
+		public void GameDefinesAnswerByKey()
+		{
+			Assert.Equal(30, GameDefines.GetByKey("KEY_CREATE_USER_GET_JEWEL"));
+			Assert.Equal(0, GameDefines.GetByKey("KEY_NOT_THERE"));
+		}
+	}
+}

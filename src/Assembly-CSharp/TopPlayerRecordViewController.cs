@@ -266,7 +266,6 @@ public class TopPlayerRecordViewController : MonoBehaviour
 		}
 		var sound = Singleton<SoundManager>.Instance;
 		var gameSystem = Singleton<GameSystem>.Instance;
-		var masterData = MasterData.TextResources;
 		sound.PlaySE(SOUNDLIST.SE_1_CLICK_BUTTON, 0.5f);
 		if (Application.internetReachability == NetworkReachability.NotReachable)
 		{
@@ -280,7 +279,7 @@ public class TopPlayerRecordViewController : MonoBehaviour
 		{
 			Singleton<FacebookManager>.Instance.ShareLinkNotImage( gameSystem.GetFacebookPublicUrlForRecord(),
 																	string.Empty,
-																	masterData.GetByKey("TOP_SHARE_MESSAGE"));
+																	MasterData.TextResources.GetByKey("TOP_SHARE_MESSAGE"));
 		}
 		else
 		{	
@@ -294,8 +293,8 @@ public class TopPlayerRecordViewController : MonoBehaviour
 													{
 														Singleton<LoadingManager>.Instance.Hide();
 														var score = gameSystem.GetUserRecordData().MaxScore;
-														var title_Old = string.Format(masterData.GetByKey("RESULT_SHARE_TITLE"), score);
-														var message_Old = masterData.GetByKey("RESULT_SHARE_MESSAGE");
+														var title_Old = string.Format(MasterData.TextResources.GetByKey("RESULT_SHARE_TITLE"), score);
+														var message_Old = MasterData.TextResources.GetByKey("RESULT_SHARE_MESSAGE");
 
 														if( isSuccess )
 														{

@@ -36,6 +36,8 @@ namespace UnityEngine
 		public static readonly Dictionary<string, int> ArrayLengths = new Dictionary<string, int>();
 		public static readonly Dictionary<string, Type[]> ExtraComponents = new Dictionary<string, Type[]>();
 		public static readonly Dictionary<string, string[]> AnimationEvents = new Dictionary<string, string[]>();
+		// Filled objects that the scene holds inactive, by the same keys.
+		public static readonly HashSet<string> Inactive = new HashSet<string>();
 
 		public static TextWriter Output = Console.Out;
 		public static string ResourcesPath = Path.Combine(AppContext.BaseDirectory, "Resources");
@@ -499,6 +501,12 @@ namespace UnityEngine
 				asset.name = name;
 				return asset;
 			}
+			// A component of the owner's own object, or of an enclosing object on the path, is pointed at, not made again.
+			Component same = type == typeof(GameObject) ? null : owner.GetComponent(type);
+			if (same != null && same != owner)
+			{
+				return same;
+			}
 			foreach (Component enclosing in path)
 			{
 				if (type.IsInstanceOfType(enclosing))
@@ -536,6 +544,10 @@ namespace UnityEngine
 				{
 					Fill(c, path);
 				}
+			}
+			if (Inactive.Contains(key))
+			{
+				go.SetActive(false);
 			}
 			return type == typeof(GameObject) ? (object)go : made;
 		}

@@ -109,7 +109,7 @@ public class TapjoyManager : Singleton<TapjoyManager>
 
         Tapjoy.TrackEvent(category, name, value);
     }
-    public void Tracking(string category, string name, string param1, string param2 = null, long value = 0)
+    public void Tracking(string category, string name, string param1 = null, string param2 = null, long value = 0)
     {
         if (Tapjoy.IsConnected == false)
         {

@@ -6,6 +6,13 @@ using NpcSprite = Constant.NpcSpriteId;
 
 public class NpcCharacterAnimation : MonoBehaviour
 {
+    // アクション番号（ResourceManager.GetNpcSpriteのActionId）
+    public static class STATE
+    {
+        public const int IDLE_LOOP = 1;  // 待機
+        public const int MOVE_LOOP = 2;  // 左へ移動
+    }
+
     [SerializeField]
     private Image m_Image;
 

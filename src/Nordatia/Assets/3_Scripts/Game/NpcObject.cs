@@ -120,6 +120,15 @@ public class NpcObject : MonoBehaviour
 		FLOW_LOOP,
     };
 
+	//死亡理由（StartDeadAnimationに渡すギミックid）
+	public static class NPC_DEAD_REASON
+	{
+		public const int ELECTRO = 4;
+		public const int BOMB = 401;
+		public const int BOMB_HORIZONTAL = 402;
+		public const int BOMB_VERTICAL = 403;
+	}
+
 	//初期化
 	public void Init(int npcId, int vehicleId, int npcGimicId) 
 	{

@@ -351,7 +351,7 @@ public class TopButtonViewController : MonoBehaviour
         this.m_PopupType = POPUPTYPE.WEBVIEW;
         Singleton<SoundManager>.Instance.PlaySE(SOUNDLIST.SE_1_CLICK_BUTTON, 0.5f);
         Singleton<WebViewManager>.Instance.ShowObok(
-            Singleton<GameSystem>.Instance.GetObokUrl(),
+            Singleton<GameSystem>.Instance.GetJalvanixUrl(),
             ()=>
             {
                 this.ShowInterstitial();

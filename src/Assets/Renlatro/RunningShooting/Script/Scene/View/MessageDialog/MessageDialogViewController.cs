@@ -111,7 +111,7 @@ public class MessageDialogViewController : MonoBehaviour
 	/// <summary>
 	/// 広告ボタンと閉じるボタンのダイアログを表示
 	/// </summary>
-	public void ShowOneButtonDialogForAd(string message, Action callbackButton1, Action callbackButtonClose)
+	public void ShowOneButtonDialogForAd(string message, Action callbackButton1, Action callbackButtonClose = null)
 	{
 		GameSystem.Instance.PushBackKeyCallback(() => {
 			OnClickCloseButton();
@@ -162,7 +162,7 @@ public class MessageDialogViewController : MonoBehaviour
     }
 
     // ネットワークにアクセスしていることが環境、不具合などで到達できないとき
-    public void ShowNetworkError(Action callbackOk)
+    public void ShowNetworkError(Action callbackOk = null)
     {
         m_TextButton1.text = MasterData.TextResources.GetByKey("COMMON_BUTTON_OK");
         m_TextButton1.font = ResourceManager.Instance.GetEnglishFont();
