@@ -28,8 +28,7 @@ namespace UnityEngine
 		private static int s_Loading;
 		private static string s_PendingScene;
 		private static AsyncOperation s_PendingOperation;
-		private static string s_LastError;
-		private static int s_LastErrorCount;
+		private static readonly HashSet<string> s_Errors = new HashSet<string>();
 
 		// Serialized array lengths, extra components and animation events of the scene fill, keyed by "OwnerType.field"
 		// (the extra components may also be keyed by the filled object's path).
@@ -103,6 +102,7 @@ namespace UnityEngine
 			s_Components.Clear();
 			s_Coroutines.Clear();
 			s_PendingAwake.Clear();
+			s_Errors.Clear();
 			s_PendingScene = null;
 			s_Loading = 0;
 			s_Quit = false;
@@ -626,23 +626,15 @@ namespace UnityEngine
 			}
 		}
 
-		// Unity logs an exception thrown by a script and goes on with the next one.
+		// Unity logs an exception thrown by a script and goes on with the next one (here each distinct one is logged once).
 		private static void ReportException(Exception e)
 		{
 			string frame = (e.StackTrace ?? string.Empty).Split('\n').Select(l => l.Trim()).FirstOrDefault(l => l.Length > 0) ?? string.Empty;
 			string text = e.GetType().Name + ": " + e.Message + " " + frame;
-			if (text == s_LastError)
+			if (s_Errors.Add(text))
 			{
-				s_LastErrorCount++;
-				return;
+				Log("Exception: " + text);
 			}
-			if (s_LastErrorCount > 0)
-			{
-				Log("(the last exception repeated " + s_LastErrorCount + " times)");
-			}
-			s_LastError = text;
-			s_LastErrorCount = 0;
-			Log("Exception: " + text);
 		}
 
 		internal static Coroutine StartCoroutine(MonoBehaviour owner, IEnumerator routine)
