@@ -502,7 +502,7 @@ namespace UnityEngine
 				return asset;
 			}
 			// A component of the owner's own object, or of an enclosing object on the path, is pointed at, not made again.
-			Component same = type == typeof(GameObject) ? null : owner.GetComponent(type);
+			Component same = type == typeof(GameObject) || typeof(Transform).IsAssignableFrom(type) ? null : owner.GetComponent(type);
 			if (same != null && same != owner)
 			{
 				return same;

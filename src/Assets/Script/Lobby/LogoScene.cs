@@ -209,6 +209,10 @@ public class LogoScene : MonoBehaviour, IPointerDownHandler
 			return;
 		}
 
+		if( Singleton<GameSystem>.Instance.GetUserData() == null )
+		{
+			return;
+		}
 		if( Singleton<GameSystem>.Instance.IsTutorial )
 		{
 			return;
@@ -228,6 +232,10 @@ public class LogoScene : MonoBehaviour, IPointerDownHandler
 			return;
 		}
 
+		if( Singleton<GameSystem>.Instance.GetUserData() == null )
+		{
+			return;
+		}
 		if( Singleton<GameSystem>.Instance.IsTutorial )
 		{
 			return;

@@ -1,0 +1,139 @@
+using System;
+using System.Linq;
+using UnityEngine;
+
+namespace Example
+{
+	// The two scenes of the game as the host lays them out: root objects and their components, the serialized array
+	// lengths, the extra components the code asks for, the objects the scene holds inactive and the animation events.
+	// Everything else is the engine's blank scene fill.
+	public static class Scenes
+	{
+		// The managers LogoScene uses; they live on into MainScene (DontDestroyObject).
+		private static readonly string[] LOGO_MANAGERS =
+		{
+			"GameSystem", "PlayerPrefsManager", "TouchManager", "FadeManager", "LoadingManager", "TapjoyManager",
+			"GoogleAnalyticsManager", "EveryplayManager", "FacebookManager",
+		};
+
+		private static readonly string[] MAIN_ROOTS =
+		{
+			"MainScene", "ViewManager", "ViewControllerManager", "DialogManager", "SoundManager", "ResourceManager",
+			"CanvasManager", "GameCenterManager", "TutorialManager", "StageManager", "WebViewManager", "ShareManager", "S3Manager",
+		};
+
+		// Dialogs that carry their DialogComponent on their own object and start hidden.
+		private static readonly string[] DIALOGS =
+		{
+			"PauseDialog", "ItemBuyDialog", "ItemBuyDescriptionDialog", "ContinueDialog", "ConfirmShowAdDialog",
+			"StageSelectDialog", "ChangeLanguageDialog", "CreditDialog", "LoginBonusBoxDialog", "FreeJewelBoxDialog",
+			"AchievementBonusBoxDialog", "HelpDialogViewController", "ReviewDialogViewController", "TipDialog", "DebugDialog",
+		};
+
+		public static void Register()
+		{
+			Engine.ArrayLengths.Clear();
+			Engine.ExtraComponents.Clear();
+			Engine.AnimationEvents.Clear();
+			Engine.Inactive.Clear();
+
+			Lengths("MapViewController.m_MapPieceObjects", 60);
+			Lengths("LifeViewController.m_LifeObjects", 4);
+			Lengths("NpcViewController.m_NpcObject", 40);
+			Lengths("MapGimicViewController.m_MapGimicObjects", 40);
+			Lengths("MapGimicBeatViewController.m_BeatObjects", 20);
+			Lengths("LineBombEffectObject.m_EffectObjects", 15);
+			Lengths("ChangeLanguageDialogViewController.m_ButtonImages", 12);
+			Lengths("ChangeLanguageDialogViewController.m_ButtonSprites", 2);
+			Lengths("FreeJewelBonusBoxDialogViewController.m_BoxButtons", 3);
+			Lengths("FreeJewelBonusBoxDialogViewController.m_BoxImages", 3);
+			Lengths("FreeJewelBonusBoxDialogViewController.m_BoxTexts", 3);
+			Lengths("FreeJewelBonusBoxDialogViewController.m_BoxSprites", 2);
+			Lengths("FreeJewelBonusBoxDialogViewController.m_BackGroundSprites", 2);
+			Lengths("TopBonusBoxViewController.m_BonusBoxObjects", 5);
+			Lengths("TopBonusBoxViewController.m_FreeJewelBonusBoxSprites", 2);
+			Lengths("TopBonusBoxViewController.m_LoginBonusBoxSprites", 2);
+			Lengths("TopBonusBoxViewController.m_AchieveBonusBoxSprites", 2);
+			Lengths("ItemBuyDialogViewController.m_ItemBuyObjects", 3);
+			Lengths("ResultViewController.m_ResultUsedGimicObjects", 4);
+			Lengths("ResultRankObject.m_RankSprites", 6);
+			Lengths("SoundManager.m_BGMList", 7);
+			Lengths("SoundManager.m_SEList", 34);
+			Lengths("ResultListObject.m_NewRecordSprites", 2);
+			Lengths("ContinueDialogViewController.m_NewRecordSprites", 2);
+			Lengths("ShowAdDialogViewController.m_BackGroundSprites", 2);
+			Lengths("ShowAdDialogViewController.m_TitleSprites", 2);
+			Lengths("ShowAdDialogViewController.m_NpcSprites", 2);
+			Lengths("MissEffectViewController.m_MissEffectObject", 10);
+			Lengths("ScoreEffectViewController.m_ScoreEffectObject", 10);
+			Lengths("TopBackGroundViewController.m_NpcObjects", 3);
+			Lengths("NpcResetEffectObject.m_FanSprites", 2);
+			Lengths("GimicSelectViewController.m_SelectObjects", 7);
+			Lengths("GimicSelectViewController.m_SelectIconImages", 7);
+			Lengths("ClockEffectObject.m_HandSprites", 4);
+			Lengths("BombEffectObject.m_BombSprites", 2);
+			Lengths("GimicGetEffectObject.m_BoxSprites", 2);
+
+			Extra("CanvasManager.m_Canvas", "UnityEngine.UI.CanvasScaler");
+			Extra("NpcViewController.m_NpcObject", "NpcChecker");
+			foreach (string text in new[] { "m_TextGameStart", "m_TextGameStartJewelCount", "m_TextLoadStart", "m_TextLoadStartJewelCount" })
+			{
+				Extra("TopButtonViewController." + text, "UnityEngine.UI.Outline");
+			}
+			foreach (string dialog in DIALOGS)
+			{
+				Extra("DialogManager." + dialog, "DialogComponent");
+				Engine.Inactive.Add("DialogManager." + dialog);
+			}
+			Engine.Inactive.Add("MessageDialogViewController.m_Dialog");
+			Engine.Inactive.Add("MessageDialogViewController.m_SimpleDialog");
+			Engine.Inactive.Add("TopBackGroundViewController.m_DescriptionObject");
+
+			Engine.AnimationEvents["GameStartViewController.m_Animator"] = new[] { "OnEventStartIn", "OnEventStartOut", "OnEventFinish" };
+			Engine.AnimationEvents["GameOverViewController.m_Animator"] = new[] { "OnEventStart", "OnEventFinish" };
+
+			Engine.RegisterScene("LogoScene", () =>
+			{
+				Engine.Lay("LogoScene", Types("LogoScene"));
+				foreach (string manager in LOGO_MANAGERS)
+				{
+					Engine.Lay(manager, Types(manager, "DontDestroyObject"));
+				}
+			});
+			Engine.RegisterScene("MainScene", () =>
+			{
+				foreach (string root in MAIN_ROOTS)
+				{
+					Engine.Lay(root, Types(root));
+				}
+			});
+		}
+
+		private static void Lengths(string key, int length)
+		{
+			Engine.ArrayLengths[key] = length;
+		}
+
+		private static void Extra(string key, params string[] types)
+		{
+			Engine.ExtraComponents[key] = Types(types);
+		}
+
+		// The scene names its scripts; they are looked up in the game and the stand-ins.
+		public static Type Find(string name)
+		{
+			Type type = typeof(Engine).Assembly.GetType(name) ?? typeof(Scenes).Assembly.GetType(name);
+			if (type != null)
+			{
+				return type;
+			}
+			return AppDomain.CurrentDomain.GetAssemblies().Select(a => a.GetType(name)).FirstOrDefault(t => t != null)
+				?? System.Reflection.Assembly.Load("Assembly-CSharp").GetType(name);
+		}
+
+		private static Type[] Types(params string[] names)
+		{
+			return names.Select(n => Find(n) ?? throw new InvalidOperationException("The scene names a missing script: " + n)).ToArray();
+		}
+	}
+}

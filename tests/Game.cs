@@ -1,0 +1,90 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using Example;
+using UnityEngine;
+
+namespace Tests
+{
+	// The game as the example host runs it: LogoScene, then MainScene, with its own saved data folder.
+	public static class Game
+	{
+		public static StringWriter Log = new StringWriter();
+		public static string DataPath;
+
+		// A first start on new saved data, or a new start on the data of the last one.
+		public static void Start(bool keepData = false)
+		{
+			if (!keepData || DataPath == null)
+			{
+				DataPath = Path.Combine(Path.GetTempPath(), "hsg-tests", Guid.NewGuid().ToString("N"));
+			}
+			Engine.ResourcesPath = Path.Combine(AppContext.BaseDirectory, "Resources");
+			UnityEngine.Random.InitState(1);
+			Log = new StringWriter();
+			Host.Out = Log;
+			Host.Start(DataPath);
+		}
+
+		// Starts and waits for the top screen to take a game start.
+		public static void StartToTop(bool keepData = false)
+		{
+			Start(keepData);
+			Until(() => TopState() == TopView.STATE.AVAILABLE_GAME_START, 20);
+		}
+
+		public static TopView.STATE TopState()
+		{
+			TopView top = Engine.FindAll<TopView>().FirstOrDefault();
+			return top == null ? TopView.STATE.NONE : Field<TopView.STATE>(top, "m_State");
+		}
+
+		public static GameView.STATE GameState()
+		{
+			return Field<GameView.STATE>(Engine.FindAll<GameView>().First(), "m_State");
+		}
+
+		// Runs frames until the condition holds; throws with the log's end when it never does.
+		public static void Until(Func<bool> condition, float seconds)
+		{
+			int frames = (int)(seconds * Host.FrameRate);
+			for (int i = 0; i < frames; i++)
+			{
+				if (condition())
+				{
+					return;
+				}
+				Engine.Step();
+			}
+			if (!condition())
+			{
+				string log = Log.ToString();
+				throw new TimeoutException("not reached in " + seconds + " s; log ends:\n" + log.Substring(Math.Max(0, log.Length - 3000)));
+			}
+		}
+
+		public static T Get<T>()
+		{
+			return Engine.FindAll<T>().First();
+		}
+
+		public static T Field<T>(object target, string name)
+		{
+			for (Type t = target.GetType(); t != null; t = t.BaseType)
+			{
+				FieldInfo f = t.GetField(name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
+				if (f != null)
+				{
+					return (T)f.GetValue(target);
+				}
+			}
+			throw new MissingFieldException(target.GetType().Name, name);
+		}
+
+		public static string Screen()
+		{
+			return Host.Screen();
+		}
+	}
+}
