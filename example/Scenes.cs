@@ -36,6 +36,7 @@ namespace Example
 			Engine.ExtraComponents.Clear();
 			Engine.AnimationEvents.Clear();
 			Engine.Inactive.Clear();
+			Engine.Parents.Clear();
 
 			Lengths("MapViewController.m_MapPieceObjects", 60);
 			Lengths("LifeViewController.m_LifeObjects", 4);
@@ -88,6 +89,12 @@ namespace Example
 			Engine.Inactive.Add("MessageDialogViewController.m_Dialog");
 			Engine.Inactive.Add("MessageDialogViewController.m_SimpleDialog");
 			Engine.Inactive.Add("TopBackGroundViewController.m_DescriptionObject");
+
+			// The view controllers live in their view: the top screen's under TopView, the rest under GameView.
+			foreach (System.Reflection.FieldInfo field in Find("ViewControllerManager").GetFields())
+			{
+				Engine.Parents["ViewControllerManager." + field.Name] = field.Name.StartsWith("Top") ? "ViewManager/m_ViewTop" : "ViewManager/m_ViewGame";
+			}
 
 			Engine.AnimationEvents["GameStartViewController.m_Animator"] = new[] { "OnEventStartIn", "OnEventStartOut", "OnEventFinish" };
 			Engine.AnimationEvents["GameOverViewController.m_Animator"] = new[] { "OnEventStart", "OnEventFinish" };

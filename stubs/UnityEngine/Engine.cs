@@ -37,6 +37,8 @@ namespace UnityEngine
 		public static readonly Dictionary<string, string[]> AnimationEvents = new Dictionary<string, string[]>();
 		// Filled objects that the scene holds inactive, by the same keys.
 		public static readonly HashSet<string> Inactive = new HashSet<string>();
+		// Filled objects that the scene holds under another object (by its path) than their owner, by the same keys.
+		public static readonly Dictionary<string, string> Parents = new Dictionary<string, string>();
 
 		public static TextWriter Output = Console.Out;
 		public static string ResourcesPath = Path.Combine(AppContext.BaseDirectory, "Resources");
@@ -193,6 +195,18 @@ namespace UnityEngine
 		public static IEnumerable<T> FindAll<T>()
 		{
 			return s_Components.OfType<T>().ToArray();
+		}
+
+		// The object at a path of names from a root ("ViewManager/m_ViewTop"), or null.
+		public static GameObject Find(string path)
+		{
+			string[] names = path.Split('/');
+			Transform t = s_Roots.Where(r => !r.m_IsDestroyed && r.name == names[0]).Select(r => r.transform).FirstOrDefault();
+			for (int i = 1; i < names.Length && t != null; i++)
+			{
+				t = t.m_Children.FirstOrDefault(c => c.name == names[i]);
+			}
+			return t == null ? null : t.gameObject;
 		}
 
 		public static string PathOf(GameObject go)
@@ -515,7 +529,9 @@ namespace UnityEngine
 				}
 			}
 			GameObject go = new GameObject(name);
-			go.transform.SetParent(owner.transform, false);
+			string parentPath;
+			GameObject parent = Parents.TryGetValue(key, out parentPath) ? Find(parentPath) : null;
+			go.transform.SetParent((parent ?? owner.gameObject).transform, false);
 			Component made = null;
 			if (typeof(Component).IsAssignableFrom(type))
 			{
