@@ -28,6 +28,10 @@ namespace Example
 				Application.persistentDataPath = dataPath;
 			}
 			Scenes.Register();
+			// The games console's part: a new player process finds the app's achievements (the Achievements master's keys).
+			UnityEngine.SocialPlatforms.Local.Reset();
+			new MasterData.Achievements();
+			UnityEngine.SocialPlatforms.Local.DefineAchievements(MasterData.Achievements.ToArray().Select(a => a.android_key).ToArray());
 			Engine.LoadScene("LogoScene");
 		}
 
