@@ -76,6 +76,7 @@ namespace Example
 
 			Extra("CanvasManager.m_Canvas", "UnityEngine.UI.CanvasScaler");
 			Extra("NpcViewController.m_NpcObject", "NpcChecker");
+			Extra("DialogManager/HelpDialogViewController/m_InfiniteScroll/itemBase", "HelpObject");
 			foreach (string text in new[] { "m_TextGameStart", "m_TextGameStartJewelCount", "m_TextLoadStart", "m_TextLoadStartJewelCount" })
 			{
 				Extra("TopButtonViewController." + text, "UnityEngine.UI.Outline");

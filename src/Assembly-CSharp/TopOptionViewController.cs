@@ -199,6 +199,7 @@ public class TopOptionViewController : MonoBehaviour
 		Singleton<GameSystem>.Instance.IsTutorial = true;
 		Singleton<TutorialManager>.Instance.Init();
 		m_CallbackHowToPlay(9001);
+		Singleton<TutorialManager>.Instance.IsHelpTutorial = true;
 	}
 	public void OnClickCredit()
 	{

@@ -305,8 +305,7 @@ public class TopPlayerRecordViewController : MonoBehaviour
 														}
 														else
 														{
-															Singleton<FacebookManager>.Instance.ShareLink(gameSystem.GetFacebookPublicUrlForRecord(),
-																														string.Empty,
+															Singleton<FacebookManager>.Instance.ShareLinkNotImage(gameSystem.GetFacebookPublicUrlForRecord(),
 																														title_Old,
 																														message_Old);
 														}

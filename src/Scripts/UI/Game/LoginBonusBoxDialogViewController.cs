@@ -43,7 +43,6 @@ public class LoginBonusBoxDialogViewController : MonoBehaviour
         Singleton<GameSystem>.Instance.PushBackKeyCallback(() =>
         {
             OnClickCloseButton();
-            Singleton<GameSystem>.Instance.PopBackKeyCallback();
         });
 
         m_CloseButton.gameObject.SetActive(true);
@@ -69,6 +68,7 @@ public class LoginBonusBoxDialogViewController : MonoBehaviour
 
     public void Hide()
     {
+        Singleton<GameSystem>.Instance.PopBackKeyCallback();
         m_Dialog.Hide();
     }
     public bool IsShow()

@@ -65,6 +65,7 @@ public class ReviewDialogViewController : MonoBehaviour
     public void OnClickReviewButton()
     {
         Singleton<SoundManager>.Instance.PlaySE(SOUNDLIST.SE_1_CLICK_BUTTON, 0.5f);
+        Singleton<GameSystem>.Instance.PopBackKeyCallback();
         m_Dialog.Hide();
         // 今日の日付を記録
         var todayDateInfo = System.DateTime.Now;
@@ -95,6 +96,7 @@ public class ReviewDialogViewController : MonoBehaviour
                                                 "refuse",
                                                 0);
 
+        Singleton<GameSystem>.Instance.PopBackKeyCallback();
         m_Dialog.Hide();
 
         var mailTo = "support@game-support.example";

@@ -15,7 +15,6 @@ public class AchievementBonusBoxDialogViewController : MonoBehaviour
 	{
 		GameSystem.Instance.PushBackKeyCallback(() => {
 			OnClickOkButton();
-			GameSystem.Instance.PopBackKeyCallback();
 		});
 		m_CallbackOkButton = callback;
 
@@ -42,6 +41,7 @@ public class AchievementBonusBoxDialogViewController : MonoBehaviour
 	/// </summary>
 	public void Hide()
 	{
+		GameSystem.Instance.PopBackKeyCallback();
 		m_Dialog.Hide();
 	}
 
