@@ -1,6 +1,6 @@
 // Stand-in for the Google Play Games plugin (GooglePlayGames, GooglePlayGames.BasicApi), only the members the game calls.
 // It works on the local social platform of Social.cs: LoadScores answers the local player's rank from the
-// scores reported there (rank 1 when the player has a score on that leaderboard, 0 when none).
+// scores reported there (rank 1 when the player has a score on that leaderboard, 0 when none), on the next frame.
 using System;
 using GooglePlayGames.BasicApi;
 using UnityEngine.SocialPlatforms;
@@ -59,7 +59,7 @@ namespace GooglePlayGames
 			UnityEngine.Debug.Log(string.Format("[PlayGames] LoadScores {0}: rank {1}, score {2}", leaderboardId, score.rank, score.value));
 			if (callback != null)
 			{
-				callback(new LeaderboardScoreData { Id = leaderboardId, PlayerScore = score });
+				UnityEngine.Engine.RunNextFrame(() => callback(new LeaderboardScoreData { Id = leaderboardId, PlayerScore = score }));
 			}
 		}
 	}

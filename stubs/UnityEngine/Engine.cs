@@ -29,6 +29,7 @@ namespace UnityEngine
 		private static string s_PendingScene;
 		private static AsyncOperation s_PendingOperation;
 		private static readonly HashSet<string> s_Errors = new HashSet<string>();
+		private static readonly List<Action> s_NextFrame = new List<Action>();
 
 		// Serialized array lengths, extra components and animation events of the scene fill, keyed by "OwnerType.field"
 		// (the extra components may also be keyed by the filled object's path).
@@ -103,6 +104,7 @@ namespace UnityEngine
 			s_Coroutines.Clear();
 			s_PendingAwake.Clear();
 			s_Errors.Clear();
+			s_NextFrame.Clear();
 			s_PendingScene = null;
 			s_Loading = 0;
 			s_Quit = false;
@@ -167,6 +169,12 @@ namespace UnityEngine
 					s_Coroutines.Remove(co);
 				}
 			}
+			Action[] later = s_NextFrame.ToArray();
+			s_NextFrame.Clear();
+			foreach (Action action in later)
+			{
+				Guard(null, action);
+			}
 			if (s_PendingScene != null)
 			{
 				string scene = s_PendingScene;
@@ -209,6 +217,12 @@ namespace UnityEngine
 		#endregion
 
 		#region Objects
+
+		// A service's answer that arrives on a later frame, as the SDKs' callbacks do.
+		internal static void RunNextFrame(Action action)
+		{
+			s_NextFrame.Add(action);
+		}
 
 		internal static void AddRoot(GameObject go)
 		{

@@ -1,0 +1,267 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using Example;
+using MasterData;
+using UnityEngine;
+using Xunit;
+
+namespace Tests
+{
+	// The top screen's buttons (JOBS.md 4, 6-10, 15-17) as a user who has played once finds them.
+	public class TopScreenTests
+	{
+		private static void StartPlayed(int jewel = 30)
+		{
+			Game.StartToTop();
+			GameSystem.Instance.GetUserData().IsFinisehdTutorial = true;
+			GameSystem.Instance.GetUserData().Jewel = jewel;
+			GameSystem.Instance.GetUserRecordData().AddPlayCount();
+			GameSystem.Instance.SaveData();
+			Game.StartToTop(keepData: true);
+		}
+
+		private static void Click(string target, string method, string arg = null)
+		{
+			Assert.True(Host.Click(target, method, arg), target + "." + method);
+			Host.Wait(1);
+		}
+
+		private static bool Shown(string dialog)
+		{
+			return Game.Screen().Contains("dialog: " + dialog);
+		}
+
+		[Fact]
+		public void NewGameShowsTheTutorialFirstAndOffersAnAdWithoutJewels()
+		{
+			Game.StartToTop();
+			Click("TopButtonViewController", "OnClickGameStart");
+			Assert.Contains(TextResources.GetByKey("TUTORIAL_DIALOG_TITLE"), Game.Screen());
+
+			StartPlayed(jewel: 4);
+			Click("TopButtonViewController", "OnClickGameStart");
+			Assert.Contains(TextResources.GetByKey("NOT_ENOUGH_JEWEL"), Game.Screen());
+			Assert.Equal(4, GameSystem.Instance.GetJewel());
+			Assert.Equal(TopView.STATE.AVAILABLE_GAME_START, Game.TopState());
+		}
+
+		[Fact]
+		public void OptionsChangeTheLanguageAndOpenCreditsTermsAndPrivacy()
+		{
+			StartPlayed();
+			Click("TopButtonViewController", "OnClickOption");
+			Click("TopOptionViewController", "OnClickChangeLanguage");
+			Click("ChangeLanguageDialogViewController", "OnClickJapanese");
+			Assert.Contains("m_SoundButtonText: サウンド", Game.Screen());
+			Click("ChangeLanguageDialogViewController", "OnClickCloseButton");
+			Click("TopOptionViewController", "OnClickCredit");
+			Assert.True(Shown("DialogManager/CreditDialog"));
+			Click("CreditDialogViewController", "OnClickCloseButton");
+			Click("TopOptionViewController", "OnClickUserAgreement");
+			Click("TopOptionViewController", "OnClickPrivacyPolicy");
+			Assert.Contains("/trapdagang/terms/", Game.Log.ToString());
+			Assert.Contains("/trapdagang/privacy/", Game.Log.ToString());
+
+			Game.StartToTop(keepData: true);
+			Click("TopButtonViewController", "OnClickPlayerRecord");
+			Assert.Contains("m_MaxPlayCount: プレイ回数：1", Game.Screen());
+		}
+
+		[Fact]
+		public void TheSoundSettingSurvivesARestart()
+		{
+			StartPlayed();
+			Click("TopButtonViewController", "OnClickOption");
+			Click("TopOptionViewController", "OnClickSoundButton");
+
+			Game.StartToTop(keepData: true);
+			Assert.Equal(0, GameSystem.Instance.GetUserData().SoundSetting);
+			Assert.Equal(0f, Game.Field<AudioSource>(Game.Get<SoundManager>(), "m_BGMAudioSource").volume);
+		}
+
+		[Fact]
+		public void HowToPlayFromOptionsReturnsToTheTopScreen()
+		{
+			StartPlayed();
+			Click("TopButtonViewController", "OnClickOption");
+			Click("TopOptionViewController", "OnClickHowToPlay");
+			Assert.True(TutorialManager.Instance.IsHelpTutorial);
+			Game.Until(() => Game.TopState() == TopView.STATE.FINISH, 10);
+			Host.Wait(2);
+			Click("GimicSelectViewController", "OnClickTutorialSkip");
+
+			Game.Until(() => Game.TopState() == TopView.STATE.AVAILABLE_GAME_START, 10);
+			Assert.Equal(30, GameSystem.Instance.GetJewel());
+			Assert.False(Shown("DialogManager/ItemBuyDialog"));
+		}
+
+		[Fact]
+		public void RecordsShowADashForZeroAndTheTotalsAfterAGame()
+		{
+			StartPlayed();
+			Click("TopButtonViewController", "OnClickPlayerRecord");
+			Assert.Contains("m_MaxScore: Best score: -", Game.Screen());
+			Click("TopPlayerRecordViewController", "OnClickCloseButton");
+
+			UserRecordData record = GameSystem.Instance.GetUserRecordData();
+			record.MaxScore = 1234;
+			record.TotalKillNpc = 7;
+			GameSystem.Instance.SaveData();
+			Game.StartToTop(keepData: true);
+			Click("TopButtonViewController", "OnClickPlayerRecord");
+			string screen = Game.Screen();
+			Assert.Contains("m_MaxScore: Best score: 1234", screen);
+			Assert.Contains("m_MaxKillNpc: Enemies defeated: 7", screen);
+			Assert.Contains("m_MaxCombo: Best combo: -", screen);
+
+			Click("TopPlayerRecordViewController", "OnClickShareButton");
+			Assert.Contains("[ShareSheet] share text=\"" + TextResources.GetByKey("TOP_SHARE_MESSAGE"), Game.Log.ToString());
+		}
+
+		[Fact]
+		public void AFailedUploadOfTheRecordStillSharesWithoutTheImage()
+		{
+			StartPlayed();
+			File.WriteAllBytes(Path.Combine(Game.DataPath, "screenshotnewrecord.png"), new byte[] { 1 });
+			File.WriteAllText(Path.Combine(Game.DataPath, "s3bucket"), "not a folder");
+			Click("TopButtonViewController", "OnClickPlayerRecord");
+			Click("TopPlayerRecordViewController", "OnClickFBButton");
+
+			string log = Game.Log.ToString();
+			Assert.Contains(": failed", log);
+			Assert.Contains("[Facebook] ShareLink", log);
+			Assert.Contains("\"photo\":\"\"", log);
+			Assert.DoesNotContain("Exception", log);
+		}
+
+		[Fact]
+		public void HelpListsEveryItemAndNpcAndStartsTheTutorial()
+		{
+			StartPlayed();
+			Click("TopButtonViewController", "OnClickHelpButton");
+			string[] items = Host.ScreenLines().Where(l => l.Contains("m_TextDescription")).ToArray();
+			Assert.Equal(21, items.Length);
+			Assert.Contains(TextResources.GetByKey("GIMIC_DESCRIPTION_ID_405"), items[20]);
+
+			Click("HelpDialogViewController", "OnClickNpcList");
+			items = Host.ScreenLines().Where(l => l.Contains("m_TextDescription")).ToArray();
+			Assert.Equal(9, items.Length);
+			Assert.Contains(TextResources.GetByKey("NPC_DESCRIPTION_ID_1001"), items[5]);
+			Assert.Contains(TextResources.GetByKey("NPC_VEHICLE_DESCRIPTION_ID_2"), items[8]);
+
+			Click("HelpDialogViewController", "OnClickTutorialButton");
+			Assert.True(TutorialManager.Instance.IsHelpTutorial);
+			Game.Until(() => GameSystem.Instance.IsTutorial && Game.TopState() == TopView.STATE.FINISH, 10);
+		}
+
+		[Fact]
+		public void LeaderboardAchievementsRankArrowAndHighScore()
+		{
+			UnityEngine.SocialPlatforms.Local.Reset();
+			StartPlayed();
+			GameCenterManager.Instance.SendScore(1234);
+			GameSystem.Instance.GetUserRecordData().MaxScore = 1234;
+			GameSystem.Instance.GetUserData().Ranking = 3;
+			GameSystem.Instance.SaveData();
+			Game.StartToTop(keepData: true);
+			string screen = Game.Screen();
+			Assert.Contains("m_RankText: RANKING\\n<color=#002BFFFF>↑</color><color=white>1</color>", screen);
+			Assert.Contains("00001234", screen);
+
+			Click("TopButtonViewController", "OnClickLeaderBoard");
+			Click("TopButtonViewController", "OnClickAchievement");
+			Assert.Contains("[Social]   YOUR_LEADERBOARD_ID: #1 1234", Game.Log.ToString());
+			Assert.Contains("[Social] Achievements (LocalPlayer):", Game.Log.ToString());
+		}
+
+		[Fact]
+		public void ShareOtherAppsAndVideos()
+		{
+			StartPlayed();
+			Click("TopButtonViewController", "OnClickIntent");
+			Click("TopButtonViewController", "OnClickObokWebview");
+			Click("TopButtonViewController", "OnClickShowEveryPlay");
+
+			string log = Game.Log.ToString();
+			Assert.Contains("[ShareSheet] share text=\"" + TextResources.GetByKey("TOP_SHARE_MESSAGE") + " #trapdagang", log);
+			Assert.Contains("[WebView] open " + GameSystem.Instance.GetJalvanixUrl(), log);
+			Assert.Contains("[Everyplay] Show", log);
+		}
+
+		[Fact]
+		public void PressingAWalkingNpcShowsItsDescription()
+		{
+			StartPlayed();
+			Host.Wait(2);
+			Assert.True(Host.Pointer("TopNpcObject", true));
+			Host.Wait(0.1f);
+			Assert.True(Shown("ViewControllerManager/TopBackGroundViewController/m_DescriptionObject"));
+			Assert.Contains("m_Description: " + TextResources.GetByKey("NPC_DESCRIPTION_ID_"
+				+ Game.Field<int>(Host.Find("TopNpcObject"), "m_NpcId")), Game.Screen());
+			Host.Pointer("TopNpcObject", false);
+			Host.Wait(1);
+			Assert.False(Shown("ViewControllerManager/TopBackGroundViewController/m_DescriptionObject"));
+		}
+
+		[Fact]
+		public void TheBackKeyClosesDialogsThenAsksToQuit()
+		{
+			StartPlayed();
+			Click("TopButtonViewController", "OnClickHelpButton");
+			Host.Key(KeyCode.Escape);
+			Host.Wait(1);
+			Assert.False(Shown("DialogManager/HelpDialogViewController"));
+
+			// The bonus and review dialogs give the back key back when closed by their buttons.
+			DialogManager dialogs = DialogManager.Instance;
+			dialogs.LoginBonusBoxDialog.Show(null);
+			Click("LoginBonusBoxDialogViewController", "OnClickCloseButton");
+			dialogs.AchievementBonusBoxDialog.Show(new UserBonusData(), null);
+			Click("AchievementBonusBoxDialogViewController", "OnClickOkButton");
+			dialogs.ReviewDialogViewController.Show();
+			Click("ReviewDialogViewController", "OnClickMailButton");
+			Assert.DoesNotContain("dialog: DialogManager/", Game.Screen());
+
+			Host.Key(KeyCode.Escape);
+			Host.Wait(1);
+			Assert.Contains(TextResources.GetByKey("ANDROID_BACK_KEY_GAME_QUIT_MESSAGE"), Game.Screen());
+		}
+
+		[Fact]
+		public void TheReviewRequestFollowsItsRuleAndRecordsAReview()
+		{
+			StartPlayed();
+			ResultViewController result = Game.Get<ResultViewController>();
+			ResultRankObject rank = Game.Field<ResultRankObject>(result, "m_RankObject");
+			MethodInfo isShow = typeof(ResultViewController).GetMethod("IsShowReview", BindingFlags.Instance | BindingFlags.NonPublic);
+			UserData user = GameSystem.Instance.GetUserData();
+			UserRecordData record = GameSystem.Instance.GetUserRecordData();
+			Func<int, int, bool> shows = (plays, rankValue) =>
+			{
+				record.TotalPlayCount = plays;
+				typeof(ResultRankObject).GetField("m_Rank", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(rank, rankValue);
+				return (bool)isShow.Invoke(result, null);
+			};
+			Assert.False(shows(2, 2));
+			Assert.True(shows(3, 2));
+			Assert.False(shows(3, 1));
+			user.IsLaterReview = true;
+			Assert.False(shows(4, 2));
+			Assert.True(shows(10, 2));
+
+			DialogManager.Instance.ReviewDialogViewController.Show();
+			Click("ReviewDialogViewController", "OnClickReviewButton");
+			Assert.Contains("[Application] OpenURL https://play.google.com/store/apps/details?id=", Game.Log.ToString());
+			Assert.Equal(1, user.ShowReviewCount);
+			Assert.False(shows(10, 2));
+
+			DialogManager.Instance.ReviewDialogViewController.Show();
+			Host.Key(KeyCode.Escape);
+			Host.Wait(1);
+			Assert.False(Shown("DialogManager/ReviewDialogViewController"));
+			Assert.DoesNotContain(TextResources.GetByKey("ANDROID_BACK_KEY_GAME_QUIT_MESSAGE"), Game.Screen());
+		}
+	}
+}
