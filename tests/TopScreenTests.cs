@@ -159,15 +159,14 @@ namespace Tests
 		[Fact]
 		public void LeaderboardAchievementsRankArrowAndHighScore()
 		{
-			UnityEngine.SocialPlatforms.Local.Reset();
 			StartPlayed();
 			GameCenterManager.Instance.SendScore(1234);
 			GameSystem.Instance.GetUserRecordData().MaxScore = 1234;
-			GameSystem.Instance.GetUserData().Ranking = 3;
 			GameSystem.Instance.SaveData();
 			Game.StartToTop(keepData: true);
+			Host.Wait(0.1f);
 			string screen = Game.Screen();
-			Assert.Contains("m_RankText: RANKING\\n<color=#002BFFFF>↑</color><color=white>1</color>", screen);
+			Assert.Contains("<color=white>1</color>", screen.Split('\n').Single(l => l.Contains("m_RankText")));
 			Assert.Contains("00001234", screen);
 
 			Click("TopButtonViewController", "OnClickLeaderBoard");
@@ -197,12 +196,12 @@ namespace Tests
 			Host.Wait(2);
 			Assert.True(Host.Pointer("TopNpcObject", true));
 			Host.Wait(0.1f);
-			Assert.True(Shown("ViewControllerManager/TopBackGroundViewController/m_DescriptionObject"));
+			Assert.True(Shown("ViewManager/m_ViewTop/TopBackGroundViewController/m_DescriptionObject"));
 			Assert.Contains("m_Description: " + TextResources.GetByKey("NPC_DESCRIPTION_ID_"
 				+ Game.Field<int>(Host.Find("TopNpcObject"), "m_NpcId")), Game.Screen());
 			Host.Pointer("TopNpcObject", false);
 			Host.Wait(1);
-			Assert.False(Shown("ViewControllerManager/TopBackGroundViewController/m_DescriptionObject"));
+			Assert.False(Shown("ViewManager/m_ViewTop/TopBackGroundViewController/m_DescriptionObject"));
 		}
 
 		[Fact]

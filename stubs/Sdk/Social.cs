@@ -1,10 +1,12 @@
 // Stand-in for Unity's social API (UnityEngine.Social and UnityEngine.SocialPlatforms) as the Google Play Games
-// plugin backs it, only the members the game calls. One local player, kept in memory (static, no files):
-// Authenticate succeeds, ReportScore keeps the best score per leaderboard, ReportProgress keeps achievements
+// plugin backs it, only the members the game calls. One local player, whose scores and achievements the service keeps
+// (here a file, social.json, under Application.persistentDataPath; signing in lasts one run): Authenticate succeeds, ReportScore keeps the best score per leaderboard, ReportProgress keeps achievements
 // (completed at 100%), LoadAchievements returns them, the Show*UI calls print what is kept.
 using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
+using Newtonsoft.Json;
 using UnityEngine.SocialPlatforms;
 
 namespace UnityEngine.SocialPlatforms
@@ -37,24 +39,51 @@ namespace UnityEngine.SocialPlatforms
 	}
 
 	/// <summary>
-	/// The local social platform: the player, the scores and the achievements, in memory.
-	/// Reset() forgets everything; DefineAchievements(...) stands for the achievement list set up on the
-	/// games console, which LoadAchievements returns (not yet completed) besides those already reported.
+	/// The local social platform: the player, the scores and the achievements, kept in the data folder's social.json.
+	/// Reset() signs out and reads them again (a new run of the player); DefineAchievements(...) stands for the
+	/// achievement list set up on the games console, which LoadAchievements returns (not yet completed) besides those
+	/// already reported.
 	/// </summary>
 	public static class Local
 	{
 		internal const string PLAYER_ID = "local_player";
 		internal const string PLAYER_NAME = "LocalPlayer";
 
+		private class State
+		{
+			public Dictionary<string, long> Scores = new Dictionary<string, long>();
+			public Dictionary<string, double> Achievements = new Dictionary<string, double>();
+		}
+
 		internal static bool s_Authenticated;
-		internal static readonly Dictionary<string, long> s_BestScores = new Dictionary<string, long>();
-		internal static readonly Dictionary<string, double> s_Achievements = new Dictionary<string, double>();
+		private static State s_State;
+
+		private static string FilePath { get { return Path.Combine(Application.persistentDataPath, "social.json"); } }
+
+		private static State Kept
+		{
+			get
+			{
+				if (s_State == null)
+				{
+					s_State = File.Exists(FilePath) ? JsonConvert.DeserializeObject<State>(File.ReadAllText(FilePath)) : new State();
+				}
+				return s_State;
+			}
+		}
+
+		internal static Dictionary<string, long> s_BestScores { get { return Kept.Scores; } }
+		internal static Dictionary<string, double> s_Achievements { get { return Kept.Achievements; } }
+
+		internal static void Save()
+		{
+			File.WriteAllText(FilePath, JsonConvert.SerializeObject(Kept));
+		}
 
 		public static void Reset()
 		{
 			s_Authenticated = false;
-			s_BestScores.Clear();
-			s_Achievements.Clear();
+			s_State = null;
 		}
 
 		public static void DefineAchievements(params string[] ids)
@@ -131,6 +160,7 @@ namespace UnityEngine
 				double kept;
 				Local.s_Achievements.TryGetValue(achievementID, out kept);
 				Local.s_Achievements[achievementID] = Math.Max(kept, Math.Min(progress, 100.0));
+				Local.Save();
 			}
 			Debug.Log(string.Format("[Social] ReportProgress {0} {1}% -> {2}", achievementID, progress, success ? "kept" : "failed"));
 			if (callback != null)
@@ -149,6 +179,7 @@ namespace UnityEngine
 				if (!Local.s_BestScores.TryGetValue(key, out best) || score > best)
 				{
 					Local.s_BestScores[key] = score;
+					Local.Save();
 				}
 			}
 			Debug.Log(string.Format("[Social] ReportScore {0} to {1} -> {2}", score, board, success ? "best " + Local.s_BestScores[board ?? string.Empty] : "failed"));
