@@ -1401,7 +1401,7 @@ public class NpcObject : MonoBehaviour
 			m_VehicleObject.StartRobotDamageAnimation(1);
 
 			//電気ショック判定の場合は乗り物だけを破壊する（乗りなし敵を追加する）
-			if(m_DefeatBeatGimicId == 5){
+			if(m_DefeatBeatGimicId == 4){
 				//乗りなし敵を追加する
 				NpcObject newNpc =  ViewControllerManager.Instance.NpcViewController.DeployNpcObjectByCustom(m_NpcId, 0, 0, m_CurrentMapPoint);
 				newNpc.CopyNpcObject(this);
@@ -1419,7 +1419,7 @@ public class NpcObject : MonoBehaviour
 		//爆発アニメーションが終了したらカウントをを進める
 		else if (m_Step == 1) {
 			//電気ショック判定の場合は乗り物だけで降り立つ演出は無し
-			if(m_DefeatBeatGimicId != 5){
+			if(m_DefeatBeatGimicId != 4){
 				if (m_VehicleObject.IsStateExitNpc()) {
 					//乗りなし敵を追加する
 					NpcObject newNpc =  ViewControllerManager.Instance.NpcViewController.DeployNpcObjectByCustom(m_NpcId, 0, 0, m_CurrentMapPoint);
@@ -1458,7 +1458,7 @@ public class NpcObject : MonoBehaviour
 			Singleton<ViewControllerManager>.Instance.ScoreEffectViewController.StartAnimation(score, m_CacheTransform.localPosition);
 
 			//電気ショック判定の場合は乗り物だけを破壊する（乗りなし敵を追加する）
-			if (m_DefeatBeatGimicId == 5) {
+			if (m_DefeatBeatGimicId == 4) {
 
 				//乗りなし敵を追加する
 				NpcObject newNpc =  ViewControllerManager.Instance.NpcViewController.DeployNpcObjectByCustom(m_NpcId, 0, 0, m_CurrentMapPoint);
