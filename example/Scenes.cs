@@ -74,6 +74,7 @@ namespace Example
 			Lengths("ClockEffectObject.m_HandSprites", 4);
 			Lengths("BombEffectObject.m_BombSprites", 2);
 			Lengths("GimicGetEffectObject.m_BoxSprites", 2);
+			Lengths("ComboViewController.m_ComboEffectObject", 10);
 
 			Extra("CanvasManager.m_Canvas", "UnityEngine.UI.CanvasScaler");
 			Extra("NpcViewController.m_NpcObject", "NpcChecker");
@@ -113,6 +114,8 @@ namespace Example
 				{
 					Engine.Lay(root, Types(root));
 				}
+				// The views sit in a camera canvas, 108 canvas pixels to a world unit: the game's moves in world space count on it.
+				Engine.Find("ViewManager").transform.localScale = Vector3.one / 108f;
 			});
 		}
 
