@@ -91,6 +91,13 @@ namespace Example
 			Engine.Inactive.Add("MessageDialogViewController.m_Dialog");
 			Engine.Inactive.Add("MessageDialogViewController.m_SimpleDialog");
 			Engine.Inactive.Add("TopBackGroundViewController.m_DescriptionObject");
+			// Texts that sit inside a dialog of their owner, so that they hide with it.
+			foreach (string text in new[] { "m_Message", "m_TextButton1", "m_TextButton2" })
+			{
+				Engine.Parents["MessageDialogViewController." + text] = "DialogManager/MessageDialogViewController/m_Dialog";
+			}
+			Engine.Parents["MessageDialogViewController.m_SimpleDialogMessage"] = "DialogManager/MessageDialogViewController/m_SimpleDialog";
+			Engine.Parents["TopBackGroundViewController.m_Description"] = "ViewManager/m_ViewTop/TopBackGroundViewController/m_DescriptionObject";
 
 			// The view controllers live in their view: the top screen's under TopView, the rest under GameView.
 			foreach (System.Reflection.FieldInfo field in Find("ViewControllerManager").GetFields())
