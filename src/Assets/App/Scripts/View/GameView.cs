@@ -492,6 +492,7 @@ public class GameView : MonoBehaviour
 					{
 						Singleton<FadeManager>.Instance.FadeOut(1f, () =>
 						{
+							Singleton<GameSystem>.Instance.LoadGameRecordData();
 							ChangeState(STATE.FINISH);
 						});					
 					}
@@ -549,6 +550,7 @@ public class GameView : MonoBehaviour
 		{
 			Singleton<GameSystem>.Instance.IsTutorial = true;
 			Singleton<GameSystem>.Instance.Reset(false);
+			Singleton<GameSystem>.Instance.CreateGameRecordData();
 			Singleton<StageManager>.Instance.Init(9001);
 			Singleton<StageManager>.Instance.ResetOnNextStage();
 
