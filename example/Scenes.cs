@@ -89,6 +89,14 @@ namespace Example
 			Engine.Inactive.Add("MessageDialogViewController.m_Dialog");
 			Engine.Inactive.Add("MessageDialogViewController.m_SimpleDialog");
 			Engine.Inactive.Add("TopBackGroundViewController.m_DescriptionObject");
+			// Texts and buttons that the scene holds inside the object they show with.
+			foreach (string field in new[] { "m_Message", "m_TextButton1", "m_TextButton2", "m_Button1", "m_Button2", "m_ShowAdButton", "m_ButtonClose" })
+			{
+				Engine.Parents["MessageDialogViewController." + field] = "DialogManager/MessageDialogViewController/m_Dialog";
+			}
+			Engine.Parents["MessageDialogViewController.m_SimpleDialogMessage"] = "DialogManager/MessageDialogViewController/m_SimpleDialog";
+			Engine.Parents["TutorialManager.m_DescriptionText"] = "TutorialManager/m_DescriptionParent";
+			Engine.Parents["TutorialManager.m_Arrow"] = "TutorialManager/m_DescriptionParent";
 
 			// The view controllers live in their view: the top screen's under TopView, the rest under GameView.
 			foreach (System.Reflection.FieldInfo field in Find("ViewControllerManager").GetFields())
