@@ -97,6 +97,9 @@ namespace Example
 			Engine.Parents["MessageDialogViewController.m_SimpleDialogMessage"] = "DialogManager/MessageDialogViewController/m_SimpleDialog";
 			Engine.Parents["TutorialManager.m_DescriptionText"] = "TutorialManager/m_DescriptionParent";
 			Engine.Parents["TutorialManager.m_Arrow"] = "TutorialManager/m_DescriptionParent";
+			Engine.Parents["ContinueDialogViewController.m_FreeButtonText"] = "DialogManager/ContinueDialog/m_AdButton";
+			Engine.Parents["TopButtonViewController.m_TextLoadStart"] = "ViewManager/m_ViewTop/TopButtonViewController/m_LoadGameStartButton";
+			Engine.Parents["TopButtonViewController.m_TextLoadStartJewelCount"] = "ViewManager/m_ViewTop/TopButtonViewController/m_LoadGameStartButton";
 
 			// The view controllers live in their view: the top screen's under TopView, the rest under GameView.
 			foreach (System.Reflection.FieldInfo field in Find("ViewControllerManager").GetFields())
