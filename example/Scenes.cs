@@ -91,13 +91,18 @@ namespace Example
 			Engine.Inactive.Add("MessageDialogViewController.m_Dialog");
 			Engine.Inactive.Add("MessageDialogViewController.m_SimpleDialog");
 			Engine.Inactive.Add("TopBackGroundViewController.m_DescriptionObject");
-			// Texts that sit inside a dialog of their owner, so that they hide with it.
-			foreach (string text in new[] { "m_Message", "m_TextButton1", "m_TextButton2" })
+			// Texts and buttons that the scene holds inside the object they show with.
+			foreach (string field in new[] { "m_Message", "m_TextButton1", "m_TextButton2", "m_Button1", "m_Button2", "m_ShowAdButton", "m_ButtonClose" })
 			{
-				Engine.Parents["MessageDialogViewController." + text] = "DialogManager/MessageDialogViewController/m_Dialog";
+				Engine.Parents["MessageDialogViewController." + field] = "DialogManager/MessageDialogViewController/m_Dialog";
 			}
 			Engine.Parents["MessageDialogViewController.m_SimpleDialogMessage"] = "DialogManager/MessageDialogViewController/m_SimpleDialog";
 			Engine.Parents["TopBackGroundViewController.m_Description"] = "ViewManager/m_ViewTop/TopBackGroundViewController/m_DescriptionObject";
+			Engine.Parents["TutorialManager.m_DescriptionText"] = "TutorialManager/m_DescriptionParent";
+			Engine.Parents["TutorialManager.m_Arrow"] = "TutorialManager/m_DescriptionParent";
+			Engine.Parents["ContinueDialogViewController.m_FreeButtonText"] = "DialogManager/ContinueDialog/m_AdButton";
+			Engine.Parents["TopButtonViewController.m_TextLoadStart"] = "ViewManager/m_ViewTop/TopButtonViewController/m_LoadGameStartButton";
+			Engine.Parents["TopButtonViewController.m_TextLoadStartJewelCount"] = "ViewManager/m_ViewTop/TopButtonViewController/m_LoadGameStartButton";
 
 			// The view controllers live in their view: the top screen's under TopView, the rest under GameView.
 			foreach (System.Reflection.FieldInfo field in Find("ViewControllerManager").GetFields())
