@@ -112,6 +112,38 @@ namespace Tests
 		}
 
 		[Fact]
+		public void AfterTheLastNormalStageTheGameGoesOnEndlessly()
+		{
+			StartToTop();
+			StartToBuy();
+			StageManager.Instance.Init(7);
+			Host.Click("ItemBuyDialogViewController", "OnClickGameStart");
+			NpcViewController view = Game.Get<NpcViewController>();
+			ShowAdDialogViewController itemBox = Game.Get<ShowAdDialogViewController>();
+			// The player bombs the board now and then and declines the item NPCs' boxes.
+			Func<int, Func<bool>> playUntilStage = total => () =>
+			{
+				if (Time.frameCount % 15 == 0 && Npcs().Any(n => n.GetPoint().x < 13))
+				{
+					view.UseUserGimicBomb(401, new IntVector2(5, 1));
+				}
+				if (itemBox.IsShow())
+				{
+					itemBox.OnClickButtonNo();
+				}
+				return StageManager.Instance.GetCurrentTotalStageNum() == total && Game.GameState() == GameView.STATE.GAME_PLAY_LOOP;
+			};
+
+			Game.Until(playUntilStage(8), 120);
+			Assert.True(GameSystem.Instance.IsEndlessMode);
+			Assert.Equal(8, StageManager.Instance.GetStageNum());
+
+			Game.Until(playUntilStage(9), 120);
+			Assert.Contains("m_StageText: 009", Game.Screen());
+			Assert.InRange(StageManager.Instance.GetStageNum(), 6, 8);
+		}
+
+		[Fact]
 		public void AnNpcAtTheGoalCostsALifeAndComesBack()
 		{
 			StartToPlay();
