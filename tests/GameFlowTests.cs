@@ -223,6 +223,8 @@ namespace Tests
 			Host.Touch(360, 125);
 			Host.Move(356, 560);
 			Host.Release();
+			Game.Until(() => Game.Field<TutorialManager.STATE>(tutorial, "m_State") == TutorialManager.STATE.MISS_LOOP, 10);
+			Assert.Equal(2, Game.Field<int>(tutorial, "m_HitCount"));
 			Game.Until(() => Game.Field<TutorialManager.STATE>(tutorial, "m_State") == TutorialManager.STATE.DECREASE_HEART_LOOP, 15);
 			Assert.True(GameSystem.Instance.GetLifeCount() < 3);
 			Game.Until(() => DialogManager.Instance.TipDialog.IsShow(), 5);
