@@ -34,6 +34,22 @@ namespace Tests
 			Until(() => TopState() == TopView.STATE.AVAILABLE_GAME_START, 20);
 		}
 
+		// A user past the tutorial with the given plays and jewels, on the top screen of a new start.
+		public static UserData StartPlayed(int plays, int jewels)
+		{
+			StartToTop();
+			UserData user = GameSystem.Instance.GetUserData();
+			user.IsFinisehdTutorial = true;
+			user.Jewel = jewels;
+			for (int i = 0; i < plays; i++)
+			{
+				GameSystem.Instance.GetUserRecordData().AddPlayCount();
+			}
+			GameSystem.Instance.SaveData();
+			StartToTop(keepData: true);
+			return GameSystem.Instance.GetUserData();
+		}
+
 		public static TopView.STATE TopState()
 		{
 			TopView top = Engine.FindAll<TopView>().FirstOrDefault();

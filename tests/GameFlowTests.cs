@@ -9,17 +9,6 @@ namespace Tests
 	// Pause, save and load, give up, game over and continue, the result and the tutorial (JOBS.md 5, 23 to 27).
 	public class GameFlowTests
 	{
-		// A player past the tutorial and the first play, with the given jewels, on the top screen.
-		private static void ToTop(int jewels)
-		{
-			Game.StartToTop();
-			GameSystem.Instance.GetUserData().IsFinisehdTutorial = true;
-			GameSystem.Instance.GetUserData().Jewel = jewels;
-			GameSystem.Instance.GetUserRecordData().AddPlayCount();
-			GameSystem.Instance.SaveData();
-			Game.StartToTop(keepData: true);
-		}
-
 		// New game from the top screen, the free items taken, until the stage runs.
 		private static void Play()
 		{
@@ -51,7 +40,7 @@ namespace Tests
 		[Fact]
 		public void MenuBackKeyAndFocusLossPauseTheGameUntilResume()
 		{
-			ToTop(30);
+			Game.StartPlayed(1, 30);
 			Play();
 
 			Host.Click("GimicSelectViewController", "OnClickMenu");
@@ -78,7 +67,7 @@ namespace Tests
 		[Fact]
 		public void SaveAndQuitThenLoadResumesTheGameInANewStart()
 		{
-			ToTop(30);
+			Game.StartPlayed(1, 30);
 			Play();
 			GameSystem.Instance.UpdateGameScore(120);
 			GameSystem.Instance.DecreaseLife();
@@ -110,7 +99,7 @@ namespace Tests
 		[Fact]
 		public void GivingUpEndsTheGameInTheResult()
 		{
-			ToTop(30);
+			Game.StartPlayed(1, 30);
 			Play();
 
 			Host.Click("GimicSelectViewController", "OnClickQuit");
@@ -124,7 +113,7 @@ namespace Tests
 		[Fact]
 		public void GameOverContinuesForJewelsWithTheLivesRefilled()
 		{
-			ToTop(30);
+			Game.StartPlayed(1, 30);
 			Play();
 			int jewels = GameSystem.Instance.GetJewel();
 
@@ -144,7 +133,7 @@ namespace Tests
 		[Fact]
 		public void GameOverWithTooFewJewelsOffersTheAdThatContinues()
 		{
-			ToTop(5);
+			Game.StartPlayed(1, 5);
 			Play();
 			Assert.True(GameSystem.Instance.GetJewel() < 10);
 
@@ -163,7 +152,7 @@ namespace Tests
 		[Fact]
 		public void TheResultRanksTheScoreDeletesTheSaveAndGoesHome()
 		{
-			ToTop(30);
+			Game.StartPlayed(1, 30);
 			Play();
 			GameSystem.Instance.SaveGameRecordData();
 			GameSystem.Instance.UpdateGameScore(6000);
@@ -190,7 +179,7 @@ namespace Tests
 		[Fact]
 		public void TheResultsTutorialOfferRunsWithoutASavedGameAndLeavesNoLoad()
 		{
-			ToTop(30);
+			Game.StartPlayed(1, 30);
 			Play();
 			Host.Click("GimicSelectViewController", "OnClickQuit");
 			ResultViewController result = ViewControllerManager.Instance.ResultViewController;
@@ -248,7 +237,7 @@ namespace Tests
 			Game.Until(() => Game.GameState() == GameView.STATE.BUY_GIMIC_LOOP, 5);
 			Assert.Equal(1, StageManager.Instance.GetStageNum());
 
-			ToTop(30);
+			Game.StartPlayed(1, 30);
 			Assert.False(LoadButtonShown());
 			Host.Click("TopButtonViewController", "OnClickHelpButton");
 			Host.Click("HelpDialogViewController", "OnClickTutorialButton");

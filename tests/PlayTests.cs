@@ -11,19 +11,6 @@ namespace Tests
 	{
 		private const float SLOT_Y = 125;
 
-		// A user past the tutorial and the free plays, on the top screen with 30 jewels.
-		private static void StartToTop()
-		{
-			Game.StartToTop();
-			GameSystem.Instance.GetUserData().IsFinisehdTutorial = true;
-			for (int i = 0; i < 3; i++)
-			{
-				GameSystem.Instance.GetUserRecordData().AddPlayCount();
-			}
-			GameSystem.Instance.SaveData();
-			Game.StartToTop(keepData: true);
-		}
-
 		private static void StartToBuy()
 		{
 			Game.Until(() => !Game.Get<TopBonusBoxViewController>().IsPlayAnimation(), 10);
@@ -34,7 +21,7 @@ namespace Tests
 		// Stage 1 running; with buyFirst the item of slot 0 (401, the bomb) is bought with jewels first.
 		private static void StartToPlay(bool buyFirst = false)
 		{
-			StartToTop();
+			Game.StartPlayed(3, 30);
 			StartToBuy();
 			if (buyFirst)
 			{
@@ -68,7 +55,7 @@ namespace Tests
 		[Fact]
 		public void AnItemBoughtWithJewelsIsRefundedOnQuitAndLandsInTheBarOnStart()
 		{
-			StartToTop();
+			Game.StartPlayed(3, 30);
 			StartToBuy();
 			Assert.Equal(25, GameSystem.Instance.GetJewel());
 			Assert.True(Host.Click("ItemBuyObject#0", "OnClickButton"));
@@ -114,7 +101,7 @@ namespace Tests
 		[Fact]
 		public void AfterTheLastNormalStageTheGameGoesOnEndlessly()
 		{
-			StartToTop();
+			Game.StartPlayed(3, 30);
 			StartToBuy();
 			StageManager.Instance.Init(7);
 			Host.Click("ItemBuyDialogViewController", "OnClickGameStart");

@@ -8,22 +8,6 @@ namespace Tests
 {
 	public class RewardTests
 	{
-		// A user past the tutorial with the given plays and jewels, back on the top screen.
-		private static UserData StartPlayed(int plays, int jewels)
-		{
-			Game.StartToTop();
-			UserData user = GameSystem.Instance.GetUserData();
-			user.IsFinisehdTutorial = true;
-			user.Jewel = jewels;
-			for (int i = 0; i < plays; i++)
-			{
-				GameSystem.Instance.GetUserRecordData().AddPlayCount();
-			}
-			GameSystem.Instance.SaveData();
-			Game.StartToTop(keepData: true);
-			return GameSystem.Instance.GetUserData();
-		}
-
 		private static TopBonusBoxObject LandedBox()
 		{
 			Game.Until(() => Engine.FindAll<TopBonusBoxObject>().Any(b => Game.Field<TopBonusBoxObject.STATE>(b, "m_State") == TopBonusBoxObject.STATE.AVAILABLE_LOOP), 5);
@@ -33,7 +17,7 @@ namespace Tests
 		[Fact]
 		public void AnAdGivesJewelsWhenTheyAreShortAndOfflineShowsTheNetworkError()
 		{
-			UserData user = StartPlayed(1, 0);
+			UserData user = Game.StartPlayed(1, 0);
 
 			Host.Net(false);
 			Host.Click("TopButtonViewController", "OnClickGameStart");
@@ -53,7 +37,7 @@ namespace Tests
 		public void TheLoginBonusComesOnceADayAndItsAdDoublesIt()
 		{
 			int bonus = MasterData.GameDefines.GetByKey("KEY_LOGIN_BONUS_GET_JEWEL");
-			UserData user = StartPlayed(3, 0);
+			UserData user = Game.StartPlayed(3, 0);
 
 			Host.Click(LandedBox().GetType().Name, "OnClickBox");
 			Assert.Equal(bonus, user.Jewel);
@@ -77,7 +61,7 @@ namespace Tests
 		[Fact]
 		public void TheFreeJewelBoxGivesItsMultiplierThenShowsTheTimeLeft()
 		{
-			UserData user = StartPlayed(2, 0);
+			UserData user = Game.StartPlayed(2, 0);
 			Assert.Contains("m_FreeJewelBonusBoxObject/m_Message: TAP!!", Game.Screen());
 
 			Host.Click("TopFreeJewelBoxObject", "OnClickBox");

@@ -12,16 +12,6 @@ namespace Tests
 	// The top screen's buttons (JOBS.md 4, 6-10, 15-17) as a user who has played once finds them.
 	public class TopScreenTests
 	{
-		private static void StartPlayed(int jewel = 30)
-		{
-			Game.StartToTop();
-			GameSystem.Instance.GetUserData().IsFinisehdTutorial = true;
-			GameSystem.Instance.GetUserData().Jewel = jewel;
-			GameSystem.Instance.GetUserRecordData().AddPlayCount();
-			GameSystem.Instance.SaveData();
-			Game.StartToTop(keepData: true);
-		}
-
 		private static void Click(string target, string method, string arg = null)
 		{
 			Assert.True(Host.Click(target, method, arg), target + "." + method);
@@ -40,7 +30,7 @@ namespace Tests
 			Click("TopButtonViewController", "OnClickGameStart");
 			Assert.Contains(TextResources.GetByKey("TUTORIAL_DIALOG_TITLE"), Game.Screen());
 
-			StartPlayed(jewel: 4);
+			Game.StartPlayed(1, 4);
 			Click("TopButtonViewController", "OnClickGameStart");
 			Assert.Contains(TextResources.GetByKey("NOT_ENOUGH_JEWEL"), Game.Screen());
 			Assert.Equal(4, GameSystem.Instance.GetJewel());
@@ -50,7 +40,7 @@ namespace Tests
 		[Fact]
 		public void OptionsChangeTheLanguageAndOpenCreditsTermsAndPrivacy()
 		{
-			StartPlayed();
+			Game.StartPlayed(1, 30);
 			Click("TopButtonViewController", "OnClickOption");
 			Click("TopOptionViewController", "OnClickChangeLanguage");
 			Click("ChangeLanguageDialogViewController", "OnClickJapanese");
@@ -72,7 +62,7 @@ namespace Tests
 		[Fact]
 		public void TheSoundSettingSurvivesARestart()
 		{
-			StartPlayed();
+			Game.StartPlayed(1, 30);
 			Click("TopButtonViewController", "OnClickOption");
 			Click("TopOptionViewController", "OnClickSoundButton");
 
@@ -84,7 +74,7 @@ namespace Tests
 		[Fact]
 		public void HowToPlayFromOptionsReturnsToTheTopScreen()
 		{
-			StartPlayed();
+			Game.StartPlayed(1, 30);
 			Click("TopButtonViewController", "OnClickOption");
 			Click("TopOptionViewController", "OnClickHowToPlay");
 			Assert.True(TutorialManager.Instance.IsHelpTutorial);
@@ -100,7 +90,7 @@ namespace Tests
 		[Fact]
 		public void RecordsShowADashForZeroAndTheTotalsAfterAGame()
 		{
-			StartPlayed();
+			Game.StartPlayed(1, 30);
 			Click("TopButtonViewController", "OnClickPlayerRecord");
 			Assert.Contains("m_MaxScore: Best score: -", Game.Screen());
 			Click("TopPlayerRecordViewController", "OnClickCloseButton");
@@ -123,7 +113,7 @@ namespace Tests
 		[Fact]
 		public void AFailedUploadOfTheRecordStillSharesWithoutTheImage()
 		{
-			StartPlayed();
+			Game.StartPlayed(1, 30);
 			File.WriteAllBytes(Path.Combine(Game.DataPath, "screenshotnewrecord.png"), new byte[] { 1 });
 			File.WriteAllText(Path.Combine(Game.DataPath, "s3bucket"), "not a folder");
 			Click("TopButtonViewController", "OnClickPlayerRecord");
@@ -139,7 +129,7 @@ namespace Tests
 		[Fact]
 		public void HelpListsEveryItemAndNpcAndStartsTheTutorial()
 		{
-			StartPlayed();
+			Game.StartPlayed(1, 30);
 			Click("TopButtonViewController", "OnClickHelpButton");
 			string[] items = Host.ScreenLines().Where(l => l.Contains("m_TextDescription")).ToArray();
 			Assert.Equal(21, items.Length);
@@ -159,7 +149,7 @@ namespace Tests
 		[Fact]
 		public void LeaderboardAchievementsRankArrowAndHighScore()
 		{
-			StartPlayed();
+			Game.StartPlayed(1, 30);
 			GameCenterManager.Instance.SendScore(1234);
 			GameSystem.Instance.GetUserRecordData().MaxScore = 1234;
 			GameSystem.Instance.SaveData();
@@ -178,7 +168,7 @@ namespace Tests
 		[Fact]
 		public void ShareOtherAppsAndVideos()
 		{
-			StartPlayed();
+			Game.StartPlayed(1, 30);
 			Click("TopButtonViewController", "OnClickIntent");
 			Click("TopButtonViewController", "OnClickObokWebview");
 			Click("TopButtonViewController", "OnClickShowEveryPlay");
@@ -192,7 +182,7 @@ namespace Tests
 		[Fact]
 		public void PressingAWalkingNpcShowsItsDescription()
 		{
-			StartPlayed();
+			Game.StartPlayed(1, 30);
 			Host.Wait(2);
 			Assert.True(Host.Pointer("TopNpcObject", true));
 			Host.Wait(0.1f);
@@ -207,7 +197,7 @@ namespace Tests
 		[Fact]
 		public void TheBackKeyClosesDialogsThenAsksToQuit()
 		{
-			StartPlayed();
+			Game.StartPlayed(1, 30);
 			Click("TopButtonViewController", "OnClickHelpButton");
 			Host.Key(KeyCode.Escape);
 			Host.Wait(1);
@@ -231,7 +221,7 @@ namespace Tests
 		[Fact]
 		public void TheReviewRequestFollowsItsRuleAndRecordsAReview()
 		{
-			StartPlayed();
+			Game.StartPlayed(1, 30);
 			ResultViewController result = Game.Get<ResultViewController>();
 			ResultRankObject rank = Game.Field<ResultRankObject>(result, "m_RankObject");
 			MethodInfo isShow = typeof(ResultViewController).GetMethod("IsShowReview", BindingFlags.Instance | BindingFlags.NonPublic);
