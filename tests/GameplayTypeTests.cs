@@ -1,3 +1,4 @@
+using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
@@ -19,7 +20,7 @@ namespace Tests
 			Assert.Equal(1, state.MapId);
 			Assert.Equal(0, state.GimicId);
 			Assert.Equal(2, state.GimicBeatId);
-			Assert.True(piece.transform.GetChild(0).gameObject.activeSelf);
+			Assert.True(Engine.FindAll<Image>().Single().gameObject.activeSelf);
 			state.BeatGimicReset();
 			Assert.Equal(0, state.GimicBeatId);
 		}
@@ -38,7 +39,7 @@ namespace Tests
 			}
 
 			Assert.True(counter.IsFinishCounting());
-			Assert.Equal("250", counter.transform.GetChild(0).GetComponent<Text>().text);
+			Assert.Equal("250", Engine.FindAll<Text>().Single().text);
 		}
 	}
 }

@@ -108,9 +108,10 @@ namespace Tests
 			NpcViewController view = Game.Get<NpcViewController>();
 			ShowAdDialogViewController itemBox = Game.Get<ShowAdDialogViewController>();
 			// The player bombs the board now and then and declines the item NPCs' boxes.
+			int frame = 0;
 			Func<int, Func<bool>> playUntilStage = total => () =>
 			{
-				if (Time.frameCount % 15 == 0 && Npcs().Any(n => n.GetPoint().x < 13))
+				if (frame++ % 15 == 0 && Npcs().Any(n => n.GetPoint().x < 13))
 				{
 					view.UseUserGimicBomb(401, new IntVector2(5, 1));
 				}

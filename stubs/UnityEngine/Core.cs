@@ -98,8 +98,6 @@ namespace UnityEngine
 		public static float unscaledDeltaTime { get { return Engine.s_Delta; } }
 		public static float smoothDeltaTime { get { return deltaTime; } }
 		public static float realtimeSinceStartup { get { return Engine.s_Realtime; } }
-		public static float time { get { return Engine.s_Time; } }
-		public static int frameCount { get { return Engine.s_FrameCount; } }
 	}
 
 	public enum TouchPhase
@@ -147,8 +145,6 @@ namespace UnityEngine
 		{
 			s_Touch = new Touch { fingerId = 0, phase = phase, position = position };
 		}
-
-		public static bool IsTouching { get { return s_Touch.HasValue; } }
 
 		public static void PressKey(KeyCode key)
 		{

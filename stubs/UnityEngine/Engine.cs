@@ -46,8 +46,6 @@ namespace UnityEngine
 
 		internal static float s_Delta;
 		internal static float s_Realtime;
-		internal static float s_Time;
-		internal static int s_FrameCount;
 		internal static bool s_Quit;
 
 		public static string ActiveScene { get; private set; }
@@ -111,8 +109,6 @@ namespace UnityEngine
 			s_Loading = 0;
 			s_Quit = false;
 			s_Realtime = 0;
-			s_Time = 0;
-			s_FrameCount = 0;
 			Time.timeScale = 1;
 			Application.targetFrameRate = -1;
 			Input.Clear();
@@ -125,8 +121,6 @@ namespace UnityEngine
 			int rate = Application.targetFrameRate > 0 ? Application.targetFrameRate : 60;
 			s_Delta = 1.0f / rate;
 			s_Realtime += s_Delta;
-			s_Time += s_Delta * Time.timeScale;
-			s_FrameCount++;
 
 			Component[] all = s_Components.ToArray();
 			foreach (Component c in all)

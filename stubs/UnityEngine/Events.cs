@@ -14,16 +14,6 @@ namespace UnityEngine.Events
 			m_Listeners.Add(call);
 		}
 
-		public void RemoveListener(UnityAction<T0, T1> call)
-		{
-			m_Listeners.Remove(call);
-		}
-
-		public void RemoveAllListeners()
-		{
-			m_Listeners.Clear();
-		}
-
 		public void Invoke(T0 arg0, T1 arg1)
 		{
 			foreach (UnityAction<T0, T1> call in m_Listeners.ToArray())

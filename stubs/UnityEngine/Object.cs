@@ -207,7 +207,7 @@ namespace UnityEngine
 		}
 	}
 
-	public class Transform : Component, IEnumerable
+	public class Transform : Component
 	{
 		private Transform m_Parent;
 		internal readonly List<Transform> m_Children = new List<Transform>();
@@ -264,18 +264,6 @@ namespace UnityEngine
 		public Transform root
 		{
 			get { return m_Parent == null ? this : m_Parent.root; }
-		}
-
-		public int childCount { get { return m_Children.Count; } }
-
-		public Transform GetChild(int index)
-		{
-			return m_Children[index];
-		}
-
-		public IEnumerator GetEnumerator()
-		{
-			return new List<Transform>(m_Children).GetEnumerator();
 		}
 
 		public Vector3 localPosition
