@@ -50,6 +50,14 @@ namespace Tests
 			return GameSystem.Instance.GetUserData();
 		}
 
+		// From the top screen (once its bonus boxes have landed) to the item-buy dialog of a new game.
+		public static void StartToBuy()
+		{
+			Until(() => !Get<TopBonusBoxViewController>().IsPlayAnimation(), 10);
+			Host.Click("TopButtonViewController", "OnClickGameStart");
+			Until(() => GameState() == GameView.STATE.BUY_GIMIC_LOOP, 10);
+		}
+
 		public static TopView.STATE TopState()
 		{
 			TopView top = Engine.FindAll<TopView>().FirstOrDefault();

@@ -11,18 +11,11 @@ namespace Tests
 	{
 		private const float SLOT_Y = 125;
 
-		private static void StartToBuy()
-		{
-			Game.Until(() => !Game.Get<TopBonusBoxViewController>().IsPlayAnimation(), 10);
-			Host.Click("TopButtonViewController", "OnClickGameStart");
-			Game.Until(() => Game.GameState() == GameView.STATE.BUY_GIMIC_LOOP, 10);
-		}
-
 		// Stage 1 running; with buyFirst the item of slot 0 (401, the bomb) is bought with jewels first.
 		private static void StartToPlay(bool buyFirst = false)
 		{
 			Game.StartPlayed(3, 30);
-			StartToBuy();
+			Game.StartToBuy();
 			if (buyFirst)
 			{
 				Host.Click("ItemBuyObject#0", "OnClickButton");
@@ -56,7 +49,7 @@ namespace Tests
 		public void AnItemBoughtWithJewelsIsRefundedOnQuitAndLandsInTheBarOnStart()
 		{
 			Game.StartPlayed(3, 30);
-			StartToBuy();
+			Game.StartToBuy();
 			Assert.Equal(25, GameSystem.Instance.GetJewel());
 			Assert.True(Host.Click("ItemBuyObject#0", "OnClickButton"));
 			Assert.Contains("dialog: DialogManager/ItemBuyDescriptionDialog", Game.Screen());
@@ -67,7 +60,7 @@ namespace Tests
 			Game.Until(() => Game.TopState() == TopView.STATE.AVAILABLE_GAME_START, 10);
 			Assert.Equal(30, GameSystem.Instance.GetJewel());
 
-			StartToBuy();
+			Game.StartToBuy();
 			Host.Click("ItemBuyObject#0", "OnClickButton");
 			Host.Click("ItemBuyDescriptionDialogViewController", "OnClickBuyButton");
 			Host.Click("ItemBuyDialogViewController", "OnClickGameStart");
@@ -102,7 +95,7 @@ namespace Tests
 		public void AfterTheLastNormalStageTheGameGoesOnEndlessly()
 		{
 			Game.StartPlayed(3, 30);
-			StartToBuy();
+			Game.StartToBuy();
 			StageManager.Instance.Init(7);
 			Host.Click("ItemBuyDialogViewController", "OnClickGameStart");
 			NpcViewController view = Game.Get<NpcViewController>();

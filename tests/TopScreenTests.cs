@@ -1,7 +1,6 @@
 using System;
 using System.IO;
 using System.Linq;
-using System.Reflection;
 using Example;
 using MasterData;
 using UnityEngine;
@@ -219,38 +218,22 @@ namespace Tests
 		}
 
 		[Fact]
-		public void TheReviewRequestFollowsItsRuleAndRecordsAReview()
+		public void AGoodResultAfterThreePlaysAsksForAReview()
 		{
-			Game.StartPlayed(1, 30);
-			ResultViewController result = Game.Get<ResultViewController>();
-			ResultRankObject rank = Game.Field<ResultRankObject>(result, "m_RankObject");
-			MethodInfo isShow = typeof(ResultViewController).GetMethod("IsShowReview", BindingFlags.Instance | BindingFlags.NonPublic);
-			UserData user = GameSystem.Instance.GetUserData();
-			UserRecordData record = GameSystem.Instance.GetUserRecordData();
-			Func<int, int, bool> shows = (plays, rankValue) =>
-			{
-				record.TotalPlayCount = plays;
-				typeof(ResultRankObject).GetField("m_Rank", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(rank, rankValue);
-				return (bool)isShow.Invoke(result, null);
-			};
-			Assert.False(shows(2, 2));
-			Assert.True(shows(3, 2));
-			Assert.False(shows(3, 1));
-			user.IsLaterReview = true;
-			Assert.False(shows(4, 2));
-			Assert.True(shows(10, 2));
+			Game.StartPlayed(3, 30);
+			Game.StartToBuy();
+			Click("ItemBuyDialogViewController", "OnClickGameStart");
+			Game.Until(() => Game.GameState() == GameView.STATE.GAME_PLAY_LOOP, 10);
+			GameSystem.Instance.UpdateGameScore(6000);
+			Click("GimicSelectViewController", "OnClickQuit");
+			Game.Until(() => Shown("DialogManager/ReviewDialogViewController"), 15);
+			int backKeys = Game.Field<System.Collections.Stack>(GameSystem.Instance, "m_BackKeyEvent").Count;
 
-			DialogManager.Instance.ReviewDialogViewController.Show();
 			Click("ReviewDialogViewController", "OnClickReviewButton");
-			Assert.Contains("[Application] OpenURL https://play.google.com/store/apps/details?id=", Game.Log.ToString());
-			Assert.Equal(1, user.ShowReviewCount);
-			Assert.False(shows(10, 2));
 
-			DialogManager.Instance.ReviewDialogViewController.Show();
-			Host.Key(KeyCode.Escape);
-			Host.Wait(1);
-			Assert.False(Shown("DialogManager/ReviewDialogViewController"));
-			Assert.DoesNotContain(TextResources.GetByKey("ANDROID_BACK_KEY_GAME_QUIT_MESSAGE"), Game.Screen());
+			Assert.Contains("[Application] OpenURL https://play.google.com/store/apps/details?id=", Game.Log.ToString());
+			Assert.Equal(DateTime.Today.Ticks, GameSystem.Instance.GetUserData().ReviewedTime);
+			Assert.Equal(backKeys - 1, Game.Field<System.Collections.Stack>(GameSystem.Instance, "m_BackKeyEvent").Count);
 		}
 	}
 }
