@@ -50,8 +50,8 @@ namespace Tests
 			Click("CreditDialogViewController", "OnClickCloseButton");
 			Click("TopOptionViewController", "OnClickUserAgreement");
 			Click("TopOptionViewController", "OnClickPrivacyPolicy");
-			Assert.Contains("/trapdagang/terms/", Game.Log.ToString());
-			Assert.Contains("/trapdagang/privacy/", Game.Log.ToString());
+			Assert.Contains("/jp/trapdagang/terms/", Game.Log.ToString());
+			Assert.Contains("/jp/trapdagang/privacy/", Game.Log.ToString());
 
 			Game.StartToTop(keepData: true);
 			Click("TopButtonViewController", "OnClickPlayerRecord");
@@ -146,7 +146,7 @@ namespace Tests
 		}
 
 		[Fact]
-		public void LeaderboardAchievementsRankArrowAndHighScore()
+		public void LeaderboardAchievementsRankAndHighScore()
 		{
 			Game.StartPlayed(1, 30);
 			GameCenterManager.Instance.SendScore(1234);

@@ -9,14 +9,14 @@ public class WebViewManager : Singleton<WebViewManager>
 	#region Fields
 
 	/// <summary>
-	/// 利用規約のURL({0}は言語: jp/en).
+	/// 利用規約のページ(公式サイトからの相対パス).
 	/// </summary>
-	private const string TERMS_OF_USE_URL_FORMAT = "http://www.fenbera.com/{0}/trapdagang/terms/";
+	private const string TERMS_OF_USE_PAGE = "terms/";
 
 	/// <summary>
-	/// プライバシーポリシーのURL({0}は言語: jp/en).
+	/// プライバシーポリシーのページ(公式サイトからの相対パス).
 	/// </summary>
-	private const string PRIVACY_URL_FORMAT = "http://www.fenbera.com/{0}/trapdagang/privacy/";
+	private const string PRIVACY_PAGE = "privacy/";
 
 	private bool m_IsInit;
 
@@ -47,7 +47,7 @@ public class WebViewManager : Singleton<WebViewManager>
 	/// </summary>
 	public void ShowTermsOfUse()
 	{
-		Show(string.Format(TERMS_OF_USE_URL_FORMAT, GetSiteLanguage()), null);
+		Show(Singleton<GameSystem>.Instance.GetPublicUrl() + TERMS_OF_USE_PAGE, null);
 	}
 
 	/// <summary>
@@ -55,20 +55,12 @@ public class WebViewManager : Singleton<WebViewManager>
 	/// </summary>
 	public void ShowPrivacy()
 	{
-		Show(string.Format(PRIVACY_URL_FORMAT, GetSiteLanguage()), null);
+		Show(Singleton<GameSystem>.Instance.GetPublicUrl() + PRIVACY_PAGE, null);
 	}
 
 	#endregion
 
 	#region Private Methods
-
-	/// <summary>
-	/// サイトの言語(日本語ならjp、それ以外はen).
-	/// </summary>
-	private string GetSiteLanguage()
-	{
-		return (Application.systemLanguage == SystemLanguage.Japanese) ? "jp" : "en";
-	}
 
 	private void Show(string url, Action onClose)
 	{
