@@ -129,7 +129,7 @@ namespace UnityEngine
 				if (mb != null && !mb.m_Started && mb.m_Awoken && IsRunning(mb))
 				{
 					mb.m_Started = true;
-					object r = Call(mb, "Start", null, false);
+					object r = Call(mb, "Start", null);
 					if (r is IEnumerator routine)
 					{
 						StartCoroutine(mb, routine);
@@ -141,7 +141,7 @@ namespace UnityEngine
 				MonoBehaviour mb = c as MonoBehaviour;
 				if (mb != null && mb.m_Started && IsRunning(mb))
 				{
-					Call(mb, "Update", null, false);
+					Call(mb, "Update", null);
 				}
 			}
 			foreach (Component c in all)
@@ -149,7 +149,7 @@ namespace UnityEngine
 				IEngineTick tick = c as IEngineTick;
 				if (tick != null && IsRunning((Behaviour)c))
 				{
-					Guard(c, tick.Tick);
+					Guard(tick.Tick);
 				}
 			}
 			foreach (Coroutine co in s_Coroutines.ToArray())
@@ -169,7 +169,7 @@ namespace UnityEngine
 			s_NextFrame.Clear();
 			foreach (Action action in later)
 			{
-				Guard(null, action);
+				Guard(action);
 			}
 			if (s_PendingScene != null)
 			{
@@ -189,7 +189,7 @@ namespace UnityEngine
 				MonoBehaviour mb = c as MonoBehaviour;
 				if (mb != null && mb.m_Awoken && IsRunning(mb))
 				{
-					Call(mb, "OnApplicationFocus", new object[] { focus }, false);
+					Call(mb, "OnApplicationFocus", new object[] { focus });
 				}
 			}
 		}
@@ -270,11 +270,11 @@ namespace UnityEngine
 			if (!mb.m_Awoken)
 			{
 				mb.m_Awoken = true;
-				Call(mb, "Awake", null, false);
+				Call(mb, "Awake", null);
 			}
 			if (mb.enabled && !mb.m_IsDestroyed)
 			{
-				Call(mb, "OnEnable", null, false);
+				Call(mb, "OnEnable", null);
 			}
 		}
 
@@ -293,7 +293,7 @@ namespace UnityEngine
 				}
 				else if (mb.enabled && mb.m_Awoken)
 				{
-					Call(mb, "OnDisable", null, false);
+					Call(mb, "OnDisable", null);
 				}
 			}
 			foreach (Transform child in go.transform.m_Children.ToArray())
@@ -312,7 +312,7 @@ namespace UnityEngine
 			{
 				return;
 			}
-			Call(mb, mb.enabled ? "OnEnable" : "OnDisable", null, false);
+			Call(mb, mb.enabled ? "OnEnable" : "OnDisable", null);
 		}
 
 		internal static void Destroy(Object obj)
@@ -368,9 +368,9 @@ namespace UnityEngine
 			{
 				if (active && mb.enabled)
 				{
-					Call(mb, "OnDisable", null, false);
+					Call(mb, "OnDisable", null);
 				}
-				Call(mb, "OnDestroy", null, false);
+				Call(mb, "OnDestroy", null);
 			}
 		}
 
@@ -595,7 +595,7 @@ namespace UnityEngine
 					continue;
 				}
 				received = true;
-				Call(c, methodName, m.GetParameters().Length == 1 ? new object[] { value } : null, true);
+				Call(c, methodName, m.GetParameters().Length == 1 ? new object[] { value } : null);
 			}
 			if (!received)
 			{
@@ -618,7 +618,7 @@ namespace UnityEngine
 			return m;
 		}
 
-		private static object Call(Component c, string method, object[] args, bool found)
+		private static object Call(Component c, string method, object[] args)
 		{
 			MethodInfo m = Find(c.GetType(), method);
 			if (m == null)
@@ -630,11 +630,11 @@ namespace UnityEngine
 				return null;
 			}
 			object result = null;
-			Guard(c, () => result = m.Invoke(c, args));
+			Guard(() => result = m.Invoke(c, args));
 			return result;
 		}
 
-		private static void Guard(Component c, Action action)
+		private static void Guard(Action action)
 		{
 			try
 			{
@@ -685,7 +685,7 @@ namespace UnityEngine
 					return;
 				}
 				bool more = false;
-				Guard(co.m_Owner, () => more = top.MoveNext());
+				Guard(() => more = top.MoveNext());
 				if (!more)
 				{
 					co.m_Stack.Pop();
