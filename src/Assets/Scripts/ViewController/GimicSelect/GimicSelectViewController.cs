@@ -1,5 +1,4 @@
 using System;
-using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
 using MasterData;
@@ -136,9 +135,6 @@ public class GimicSelectViewController : MonoBehaviour
 	/// <summary>入手演出の行き先に予約したフリー枠(-1: なし).</summary>
 	private int m_InputSelectIndex = -1;
 
-	/// <summary>枠が空いていなかった購入アイテム(ボーナス枠が開いたら入れる).</summary>
-	private readonly List<int> m_PendingGimicIds = new List<int>();
-
 	/// <summary>ドラッグ中のスロット(-1: なし).</summary>
 	private int m_SelectIndex = -1;
 	private GimicData m_SelectGimicData;
@@ -154,7 +150,6 @@ public class GimicSelectViewController : MonoBehaviour
 		m_IsQuit = false;
 		m_IsEnableTouch = false;
 		m_InputSelectIndex = -1;
-		m_PendingGimicIds.Clear();
 
 		for (int i = 0; i < SELECT_OBJECT_COUNT; i++)
 		{
@@ -181,11 +176,11 @@ public class GimicSelectViewController : MonoBehaviour
 			m_IsEnableSelects[i] = !isTutorial;
 		}
 
-		SetActiveObject(m_MenuButton, !isTutorial);
-		SetActiveObject(m_QuitButton, !isTutorial);
-		SetActiveObject(m_TutorialSkipButton, isTutorial);
-		SetActiveObject(m_StartRecordingButton, !isTutorial);
-		SetActiveObject(m_StopRecordingButton, false);
+		m_MenuButton.SetActive(!isTutorial);
+		m_QuitButton.SetActive(!isTutorial);
+		m_TutorialSkipButton.SetActive(isTutorial);
+		m_StartRecordingButton.SetActive(!isTutorial);
+		m_StopRecordingButton.SetActive(false);
 
 		CancelDrag();
 		UpdateSelectObjects();
@@ -200,10 +195,6 @@ public class GimicSelectViewController : MonoBehaviour
 	public void InitLoadGameData()
 	{
 		GameRecordData recordData = Singleton<GameSystem>.Instance.GetGameRecordData();
-		if (recordData == null)
-		{
-			return;
-		}
 
 		m_FreeItemBoxCount = Math.Min(Math.Max(recordData.m_FreeItemBoxCount, DEFAULT_FREE_ITEM_BOX_COUNT), BONUS_FREE_ITEM_BOX_COUNT);
 		m_IsActiveBonus = (m_FreeItemBoxCount >= BONUS_FREE_ITEM_BOX_COUNT);
@@ -212,7 +203,7 @@ public class GimicSelectViewController : MonoBehaviour
 		{
 			int index = FREE_SELECT_START_INDEX + i;
 			int gimicId = 0;
-			if (recordData.m_FreeItemGimicIds != null && i < recordData.m_FreeItemGimicIds.Length && IsAvailableFreeIndex(index))
+			if (IsAvailableFreeIndex(index))
 			{
 				gimicId = recordData.m_FreeItemGimicIds[i];
 			}
@@ -298,10 +289,6 @@ public class GimicSelectViewController : MonoBehaviour
 		}
 
 		GameSystem gameSystem = Singleton<GameSystem>.Instance;
-		if (gameSystem == null)
-		{
-			return false;
-		}
 
 		// チュートリアルは止めたまま置かせる(TutorialManagerがPauseしてからSetEnableTouch(true)する).
 		if (gameSystem.IsPause() && !gameSystem.IsTutorial)
@@ -350,15 +337,8 @@ public class GimicSelectViewController : MonoBehaviour
 			return false;
 		}
 
-		GimicData gimicData = Gimics.Get(gimicId);
-		if (gimicData == null)
-		{
-			Debug.LogWarning("GimicSelectViewController: no Gimics row for " + gimicId);
-			return false;
-		}
-
 		m_SelectIndex = index;
-		m_SelectGimicData = gimicData;
+		m_SelectGimicData = Gimics.Get(gimicId);
 		m_TouchPosition = touch.position;
 		return true;
 	}
@@ -366,18 +346,12 @@ public class GimicSelectViewController : MonoBehaviour
 	private void StartDrag()
 	{
 		MapCursorObject cursor = GetMapCursorObject();
-		if (cursor != null)
-		{
-			cursor.ResetCursor();
-			cursor.SetCursorSelectInit(m_SelectGimicData.id);
-		}
+		cursor.ResetCursor();
+		cursor.SetCursorSelectInit(m_SelectGimicData.id);
 
-		if (m_DragIconImage != null)
-		{
-			m_DragIconImage.sprite = Singleton<ResourceManager>.Instance.GetGimicIconSprite(m_SelectGimicData.id);
-			m_DragIconImage.transform.position = Singleton<CanvasManager>.Instance.GetTouchPosition(m_TouchPosition);
-			m_DragIconImage.gameObject.SetActive(true);
-		}
+		m_DragIconImage.sprite = Singleton<ResourceManager>.Instance.GetGimicIconSprite(m_SelectGimicData.id);
+		m_DragIconImage.transform.position = Singleton<CanvasManager>.Instance.GetTouchPosition(m_TouchPosition);
+		m_DragIconImage.gameObject.SetActive(true);
 
 		Singleton<SoundManager>.Instance.PlaySE(SOUNDLIST.SE_1_CLICK_BUTTON, 0.5f);
 	}
@@ -426,10 +400,7 @@ public class GimicSelectViewController : MonoBehaviour
 
 		Singleton<ViewControllerManager>.Instance.MapViewController.SetPositionMapEnableObject(touchPosition, m_SelectGimicData);
 
-		if (m_DragIconImage != null)
-		{
-			m_DragIconImage.transform.position = Singleton<CanvasManager>.Instance.GetTouchPosition(touchPosition);
-		}
+		m_DragIconImage.transform.position = Singleton<CanvasManager>.Instance.GetTouchPosition(touchPosition);
 	}
 
 	/// <summary>
@@ -437,8 +408,7 @@ public class GimicSelectViewController : MonoBehaviour
 	/// </summary>
 	private void Release(Vector2 touchPosition)
 	{
-		MapCursorObject cursor = GetMapCursorObject();
-		if (cursor == null || !cursor.IsPossibleSetup())
+		if (!GetMapCursorObject().IsPossibleSetup())
 		{
 			return;
 		}
@@ -539,26 +509,20 @@ public class GimicSelectViewController : MonoBehaviour
 		}
 
 		GameRecordData recordData = gameSystem.GetGameRecordData();
-		if (recordData != null)
-		{
-			recordData.AddUseGimicCount(Singleton<StageManager>.Instance.GetStageNum(), gimicId);
-			recordData.SetUsedGimic();
+		recordData.AddUseGimicCount(Singleton<StageManager>.Instance.GetStageNum(), gimicId);
+		recordData.SetUsedGimic();
 
-			if (isFree)
-			{
-				recordData.AddUseFreeGimicCount();
-				Singleton<GameCenterManager>.Instance.SendUseBuyGimicAchievement(recordData.GetUseFreeGimicCount());
-			}
+		if (isFree)
+		{
+			recordData.AddUseFreeGimicCount();
+			Singleton<GameCenterManager>.Instance.SendUseBuyGimicAchievement(recordData.GetUseFreeGimicCount());
 		}
 
 		if (gimicId == GIMIC_ID_LADDER)
 		{
 			UserRecordData userRecordData = gameSystem.GetUserRecordData();
-			if (userRecordData != null)
-			{
-				userRecordData.AddUseLadderCount();
-				Singleton<GameCenterManager>.Instance.SendUseLadderCountAchievement(userRecordData.TotalSetLadderCount);
-			}
+			userRecordData.AddUseLadderCount();
+			Singleton<GameCenterManager>.Instance.SendUseLadderCountAchievement(userRecordData.TotalSetLadderCount);
 		}
 	}
 
@@ -595,16 +559,8 @@ public class GimicSelectViewController : MonoBehaviour
 		m_SelectIndex = -1;
 		m_SelectGimicData = null;
 
-		MapCursorObject cursor = GetMapCursorObject();
-		if (cursor != null)
-		{
-			cursor.ResetCursor();
-		}
-
-		if (m_DragIconImage != null)
-		{
-			m_DragIconImage.gameObject.SetActive(false);
-		}
+		GetMapCursorObject().ResetCursor();
+		m_DragIconImage.gameObject.SetActive(false);
 	}
 
 	#endregion
@@ -647,12 +603,7 @@ public class GimicSelectViewController : MonoBehaviour
 
 	private MapCursorObject GetMapCursorObject()
 	{
-		ViewControllerManager viewControllerManager = Singleton<ViewControllerManager>.Instance;
-		if (viewControllerManager == null || viewControllerManager.MapCursorViewController == null)
-		{
-			return null;
-		}
-		return viewControllerManager.MapCursorViewController.GetMapCursorObject();
+		return Singleton<ViewControllerManager>.Instance.MapCursorViewController.GetMapCursorObject();
 	}
 
 	/// <summary>
@@ -662,32 +613,11 @@ public class GimicSelectViewController : MonoBehaviour
 	{
 		for (int i = 0; i < SELECT_OBJECT_COUNT; i++)
 		{
-			Vector3 position = SELECT_OBJECT_POSITIONS[i];
-
-			GameObject selectObject = GetSelectObject(i);
-			if (selectObject != null)
-			{
-				selectObject.transform.localPosition = position;
-			}
-
-			Image iconImage = GetSelectIconImage(i);
-			if (iconImage != null)
-			{
-				if (selectObject != null && iconImage.transform.parent == selectObject.transform)
-				{
-					iconImage.transform.localPosition = Vector3.zero;
-				}
-				else
-				{
-					iconImage.transform.localPosition = position;
-				}
-			}
+			m_SelectObjects[i].transform.localPosition = SELECT_OBJECT_POSITIONS[i];
+			m_SelectIconImages[i].transform.localPosition = SELECT_OBJECT_POSITIONS[i];
 		}
 
-		if (m_BonusObject != null)
-		{
-			m_BonusObject.transform.localPosition = SELECT_OBJECT_POSITIONS[FREE_SELECT_START_INDEX + BONUS_FREE_ITEM_BOX_COUNT - 1];
-		}
+		m_BonusObject.transform.localPosition = SELECT_OBJECT_POSITIONS[FREE_SELECT_START_INDEX + BONUS_FREE_ITEM_BOX_COUNT - 1];
 	}
 
 	#endregion
@@ -704,7 +634,7 @@ public class GimicSelectViewController : MonoBehaviour
 
 		for (int i = 0; i < STANDARD_SELECT_COUNT; i++)
 		{
-			if (setGimics != null && setGimics.Length > 0)
+			if (setGimics.Length > 0)
 			{
 				m_GimicIds[i] = (i < setGimics.Length) ? setGimics[i].gimic_id : 0;
 			}
@@ -757,15 +687,10 @@ public class GimicSelectViewController : MonoBehaviour
 	}
 
 	/// <summary>
-	/// フリー枠にアイテムを入れる(1枠1個). 入らなかった数を返す.
+	/// フリー枠にアイテムを入れる(1枠1個、空いている枠だけ).
 	/// </summary>
-	private int AddFreeGimic(int gimicId, int count, int preferredIndex)
+	private void AddFreeGimic(int gimicId, int count, int preferredIndex)
 	{
-		if (gimicId == 0)
-		{
-			return 0;
-		}
-
 		bool isEnable = !Singleton<GameSystem>.Instance.IsTutorial;
 		int left = Math.Max(count, 1);
 
@@ -789,8 +714,6 @@ public class GimicSelectViewController : MonoBehaviour
 			UpdateSelectObject(index);
 			left--;
 		}
-
-		return left;
 	}
 
 	private void UpdateSelectObjects()
@@ -800,25 +723,16 @@ public class GimicSelectViewController : MonoBehaviour
 			UpdateSelectObject(i);
 		}
 
-		SetActiveObject(m_BonusObject, m_IsActiveBonus);
+		m_BonusObject.SetActive(m_IsActiveBonus);
 	}
 
 	private void UpdateSelectObject(int index)
 	{
-		GameObject selectObject = GetSelectObject(index);
-		Image iconImage = GetSelectIconImage(index);
+		Image iconImage = m_SelectIconImages[index];
 		int gimicId = m_GimicIds[index];
 
 		bool isShow = IsShowSelectIndex(index);
-		if (selectObject != null)
-		{
-			selectObject.SetActive(isShow);
-		}
-
-		if (iconImage == null)
-		{
-			return;
-		}
+		m_SelectObjects[index].SetActive(isShow);
 
 		if (!isShow || gimicId == 0)
 		{
@@ -827,39 +741,10 @@ public class GimicSelectViewController : MonoBehaviour
 		}
 
 		ResourceManager resourceManager = Singleton<ResourceManager>.Instance;
-		if (resourceManager != null)
-		{
-			iconImage.sprite = m_IsEnableSelects[index]
-				? resourceManager.GetGimicIconSprite(gimicId)
-				: resourceManager.GetGimicIconOffSprite(gimicId);
-		}
+		iconImage.sprite = m_IsEnableSelects[index]
+			? resourceManager.GetGimicIconSprite(gimicId)
+			: resourceManager.GetGimicIconOffSprite(gimicId);
 		iconImage.gameObject.SetActive(true);
-	}
-
-	private GameObject GetSelectObject(int index)
-	{
-		if (m_SelectObjects == null || index < 0 || index >= m_SelectObjects.Length)
-		{
-			return null;
-		}
-		return m_SelectObjects[index];
-	}
-
-	private Image GetSelectIconImage(int index)
-	{
-		if (m_SelectIconImages == null || index < 0 || index >= m_SelectIconImages.Length)
-		{
-			return null;
-		}
-		return m_SelectIconImages[index];
-	}
-
-	private static void SetActiveObject(GameObject target, bool active)
-	{
-		if (target != null)
-		{
-			target.SetActive(active);
-		}
 	}
 
 	#endregion
@@ -906,16 +791,7 @@ public class GimicSelectViewController : MonoBehaviour
 		m_IsActiveBonus = active;
 		m_FreeItemBoxCount = active ? BONUS_FREE_ITEM_BOX_COUNT : DEFAULT_FREE_ITEM_BOX_COUNT;
 
-		if (active)
-		{
-			// 枠がなくて待たせていた購入アイテムを入れる.
-			while (m_PendingGimicIds.Count > 0 && GetEmptyFreeIndex() >= 0)
-			{
-				AddFreeGimic(m_PendingGimicIds[0], 1, -1);
-				m_PendingGimicIds.RemoveAt(0);
-			}
-		}
-		else
+		if (!active)
 		{
 			for (int i = FREE_SELECT_START_INDEX + m_FreeItemBoxCount; i < FREE_SELECT_START_INDEX + FREE_SELECT_MAX_COUNT; i++)
 			{
@@ -931,11 +807,7 @@ public class GimicSelectViewController : MonoBehaviour
 	/// </summary>
 	public void SetBuyGimicObject(int gimicId, int count)
 	{
-		int left = AddFreeGimic(gimicId, count, -1);
-		for (int i = 0; i < left; i++)
-		{
-			m_PendingGimicIds.Add(gimicId);
-		}
+		AddFreeGimic(gimicId, count, -1);
 	}
 
 	/// <summary>
@@ -979,12 +851,7 @@ public class GimicSelectViewController : MonoBehaviour
 	{
 		index = Math.Min(Math.Max(index, 0), SELECT_OBJECT_COUNT - 1);
 
-		GameObject selectObject = GetSelectObject(index);
-		if (selectObject != null)
-		{
-			return selectObject.transform.position;
-		}
-		return transform.TransformPoint(SELECT_OBJECT_POSITIONS[index]);
+		return m_SelectObjects[index].transform.position;
 	}
 
 	public int GetFreeItemBoxCount()
@@ -1064,20 +931,20 @@ public class GimicSelectViewController : MonoBehaviour
 
 		Singleton<SoundManager>.Instance.PlaySE(SOUNDLIST.SE_1_CLICK_BUTTON, 0.5f);
 		Singleton<ViewControllerManager>.Instance.RecordingViewController.StartRecording();
-		SetActiveObject(m_StartRecordingButton, false);
-		SetActiveObject(m_StopRecordingButton, true);
+		m_StartRecordingButton.SetActive(false);
+		m_StopRecordingButton.SetActive(true);
 	}
 
 	public void OnClickStopRecording()
 	{
 		Singleton<ViewControllerManager>.Instance.RecordingViewController.StopRecording();
-		SetActiveObject(m_StopRecordingButton, false);
-		SetActiveObject(m_StartRecordingButton, !Singleton<GameSystem>.Instance.IsTutorial);
+		m_StopRecordingButton.SetActive(false);
+		m_StartRecordingButton.SetActive(!Singleton<GameSystem>.Instance.IsTutorial);
 	}
 
 	private void CallQuit()
 	{
-		if (m_IsQuit || m_CallbackQuit == null)
+		if (m_IsQuit)
 		{
 			return;
 		}

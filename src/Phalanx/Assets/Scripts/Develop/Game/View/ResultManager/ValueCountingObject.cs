@@ -83,10 +83,6 @@ public class ValueCountingObject : MonoBehaviour
 
 	private void UpdateText(int value)
 	{
-		if (m_Text == null)
-		{
-			return;
-		}
 		m_Text.text = value.ToString();
 	}
 }
