@@ -1,5 +1,5 @@
 // Stand-in for the native share sheet plugin (SocialConnector: the Android/iOS share intent).
-// It prints the text, image and url it was asked to share, then "closes" at once and calls the close callback.
+// It prints the text, image and url it was asked to share, then "closes" on the next frame and calls the close callback.
 using System;
 
 namespace SocialConnector
@@ -9,11 +9,14 @@ namespace SocialConnector
 		public static void Share(string text, string url, string textureUrl, Action onClosed)
 		{
 			UnityEngine.Debug.Log(string.Format("[ShareSheet] share text=\"{0}\" image=\"{1}\" url=\"{2}\"", text, textureUrl, url));
-			UnityEngine.Debug.Log("[ShareSheet] closed");
-			if (onClosed != null)
+			UnityEngine.Engine.RunNextFrame(() =>
 			{
-				onClosed();
-			}
+				UnityEngine.Debug.Log("[ShareSheet] closed");
+				if (onClosed != null)
+				{
+					onClosed();
+				}
+			});
 		}
 	}
 }

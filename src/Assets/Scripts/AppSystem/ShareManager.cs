@@ -13,11 +13,6 @@ public class ShareManager : Singleton<ShareManager>
 	/// </summary>
 	private Action m_CloseCallback;
 
-	/// <summary>
-	/// コールバック設定前にシェアシートが閉じたか.
-	/// </summary>
-	private bool m_IsClosed;
-
 	#endregion
 
 	#region Public Methods
@@ -31,7 +26,6 @@ public class ShareManager : Singleton<ShareManager>
 	/// <param name="subject">件名</param>
 	public void Share(string text, string imagePath, string url, string subject = "")
 	{
-		m_IsClosed = false;
 		if (!string.IsNullOrEmpty(subject))
 		{
 			text = subject + "\n" + text;
@@ -41,17 +35,11 @@ public class ShareManager : Singleton<ShareManager>
 
 	/// <summary>
 	/// シェアシートを閉じた時のコールバックを設定.
-	/// 既に閉じていればすぐに呼ぶ.
 	/// </summary>
 	/// <param name="callback">コールバック</param>
 	public void CallSetCloseCallback(Action callback)
 	{
 		m_CloseCallback = callback;
-		if (m_IsClosed)
-		{
-			m_IsClosed = false;
-			InvokeCloseCallback();
-		}
 	}
 
 	#endregion
@@ -59,16 +47,6 @@ public class ShareManager : Singleton<ShareManager>
 	#region Private Methods
 
 	private void OnClose()
-	{
-		if (m_CloseCallback == null)
-		{
-			m_IsClosed = true;
-			return;
-		}
-		InvokeCloseCallback();
-	}
-
-	private void InvokeCloseCallback()
 	{
 		Action callback = m_CloseCallback;
 		m_CloseCallback = null;

@@ -39,11 +39,6 @@ public class SpriteAnimation : MonoBehaviour
 	/// </summary>
 	public void StartAnimation(bool isLoop)
 	{
-		if (m_Image == null)
-		{
-			m_Image = GetComponent<Image>();
-		}
-
 		m_IsLoop = isLoop;
 		m_Frame = 0.0f;
 		m_Index = 0;
@@ -102,7 +97,7 @@ public class SpriteAnimation : MonoBehaviour
 
 	private int GetSpriteCount()
 	{
-		return m_Sprites == null ? 0 : m_Sprites.Length;
+		return m_Sprites.Length;
 	}
 
 	// timeScaleに従う（ポーズ中は止まる）
@@ -113,10 +108,6 @@ public class SpriteAnimation : MonoBehaviour
 
 	private void SetSprite(int index)
 	{
-		if (m_Image == null)
-		{
-			return;
-		}
 		m_Image.sprite = m_Sprites[index];
 	}
 }

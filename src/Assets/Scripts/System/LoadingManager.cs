@@ -25,10 +25,7 @@ public class LoadingManager : Singleton<LoadingManager>
 	public void Show()
 	{
 		m_IsShow = true;
-		if (m_LoadingObject != null)
-		{
-			m_LoadingObject.SetActive(true);
-		}
+		m_LoadingObject.SetActive(true);
 	}
 
 	/// <summary>
@@ -37,10 +34,7 @@ public class LoadingManager : Singleton<LoadingManager>
 	public void Hide()
 	{
 		m_IsShow = false;
-		if (m_LoadingObject != null)
-		{
-			m_LoadingObject.SetActive(false);
-		}
+		m_LoadingObject.SetActive(false);
 	}
 
 	/// <summary>
