@@ -21,7 +21,6 @@ public class InfiniteScroll : MonoBehaviour
 	public UnityEvent<int, GameObject> onUpdateItem = new UnityEvent<int, GameObject>();
 
 	private readonly List<GameObject> m_Items = new List<GameObject>();
-	private ScrollRect m_ScrollRect;
 
 	/// <summary>
 	/// Makes count items, then lets the setup hook itself up (OnPostSetupItems: the game's setups add their
@@ -29,7 +28,6 @@ public class InfiniteScroll : MonoBehaviour
 	/// </summary>
 	public void InitForLimited(IInfiniteScrollSetup setup, ScrollRect scrollRect, int count)
 	{
-		m_ScrollRect = scrollRect;
 		UnityEngine.Debug.Log("[InfiniteScroll] InitForLimited " + count);
 		EnsureItems(count);
 		setup.OnPostSetupItems();
@@ -52,10 +50,7 @@ public class InfiniteScroll : MonoBehaviour
 			item.name = "Item" + m_Items.Count;
 			m_Items.Add(item);
 		}
-		if (itemBase != null)
-		{
-			itemBase.SetActive(false);
-		}
+		itemBase.SetActive(false);
 	}
 
 	private void UpdateItems(int count)
