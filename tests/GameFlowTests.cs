@@ -155,7 +155,14 @@ namespace Tests
 			Game.StartPlayed(1, 30);
 			Play();
 			GameSystem.Instance.SaveGameRecordData();
-			GameSystem.Instance.UpdateGameScore(6000);
+			// A count-up that lands on the score exactly records the best score too.
+			UnityEngine.Random.InitState(3);
+			int step = UnityEngine.Random.Range(0, 100);
+			UnityEngine.Random.InitState(3);
+			GameSystem.Instance.UpdateGameScore(step);
+			Engine.Step();
+			Assert.Equal(step, GameSystem.Instance.GetUserRecordData().MaxScore);
+			GameSystem.Instance.UpdateGameScore(6000 - step);
 			LivesToZero();
 			Game.Until(() => DialogManager.Instance.ContinueDialog.IsShow(), 5);
 			Host.Click("ContinueDialogViewController", "OnClickNoButton");

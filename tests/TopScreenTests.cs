@@ -84,6 +84,10 @@ namespace Tests
 			Game.Until(() => Game.TopState() == TopView.STATE.AVAILABLE_GAME_START, 10);
 			Assert.Equal(30, GameSystem.Instance.GetJewel());
 			Assert.False(Shown("DialogManager/ItemBuyDialog"));
+			Assert.False(Game.Get<TopOptionViewController>().IsShow());
+			Host.Key(KeyCode.Escape);
+			Host.Wait(1);
+			Assert.Contains(TextResources.GetByKey("ANDROID_BACK_KEY_GAME_QUIT_MESSAGE"), Game.Screen());
 		}
 
 		[Fact]
@@ -210,6 +214,7 @@ namespace Tests
 			Click("AchievementBonusBoxDialogViewController", "OnClickOkButton");
 			dialogs.ReviewDialogViewController.Show();
 			Click("ReviewDialogViewController", "OnClickMailButton");
+			Assert.True(GameSystem.Instance.GetUserData().IsLaterReview);
 			Assert.DoesNotContain("dialog: DialogManager/", Game.Screen());
 
 			Host.Key(KeyCode.Escape);
@@ -217,23 +222,43 @@ namespace Tests
 			Assert.Contains(TextResources.GetByKey("ANDROID_BACK_KEY_GAME_QUIT_MESSAGE"), Game.Screen());
 		}
 
-		[Fact]
-		public void AGoodResultAfterThreePlaysAsksForAReview()
+		// A game given up with a score good enough for a review request, until its result has finished.
+		private static void GoodResult()
 		{
-			Game.StartPlayed(3, 30);
 			Game.StartToBuy();
 			Click("ItemBuyDialogViewController", "OnClickGameStart");
 			Game.Until(() => Game.GameState() == GameView.STATE.GAME_PLAY_LOOP, 10);
 			GameSystem.Instance.UpdateGameScore(6000);
 			Click("GimicSelectViewController", "OnClickQuit");
-			Game.Until(() => Shown("DialogManager/ReviewDialogViewController"), 15);
+			ResultViewController result = ViewControllerManager.Instance.ResultViewController;
+			Game.Until(() => Game.Field<ResultViewController.STATE>(result, "m_State") == ResultViewController.STATE.FINISH, 15);
+		}
+
+		[Fact]
+		public void AGoodResultAfterThreePlaysAsksForAReview()
+		{
+			Game.StartPlayed(3, 30);
+			GoodResult();
+			Assert.True(Shown("DialogManager/ReviewDialogViewController"));
 			int backKeys = Game.Field<System.Collections.Stack>(GameSystem.Instance, "m_BackKeyEvent").Count;
 
 			Click("ReviewDialogViewController", "OnClickReviewButton");
 
-			Assert.Contains("[Application] OpenURL https://play.google.com/store/apps/details?id=", Game.Log.ToString());
+			Assert.Contains("[Application] OpenURL " + GameSystem.REVIEW_URL, Game.Log.ToString());
 			Assert.Equal(DateTime.Today.Ticks, GameSystem.Instance.GetUserData().ReviewedTime);
 			Assert.Equal(backKeys - 1, Game.Field<System.Collections.Stack>(GameSystem.Instance, "m_BackKeyEvent").Count);
+		}
+
+		[Fact]
+		public void LaterAsksNothingAtTheNextGoodResult()
+		{
+			Game.StartPlayed(3, 30);
+			GoodResult();
+			Click("ReviewDialogViewController", "OnClickAfterButton");
+
+			Game.StartToTop(keepData: true);
+			GoodResult();
+			Assert.False(Shown("DialogManager/ReviewDialogViewController"));
 		}
 	}
 }

@@ -198,6 +198,8 @@ public class TopOptionViewController : MonoBehaviour
 			"tutorial");
 		Singleton<GameSystem>.Instance.IsTutorial = true;
 		Singleton<TutorialManager>.Instance.Init();
+		Hide();
+		Singleton<GameSystem>.Instance.PopBackKeyCallback();
 		m_CallbackHowToPlay(9001);
 		Singleton<TutorialManager>.Instance.IsHelpTutorial = true;
 	}

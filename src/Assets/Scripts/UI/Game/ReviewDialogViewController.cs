@@ -74,7 +74,7 @@ public class ReviewDialogViewController : MonoBehaviour
         Singleton<GameSystem>.Instance.SaveData();
 
         // ストアのレビュー画面に飛ばす
-        Application.OpenURL("https://play.google.com/store/apps/details?id=com.example.game");
+        Application.OpenURL(GameSystem.REVIEW_URL);
 
         string site = string.Format("view_{0}", Singleton<GameSystem>.Instance.GetUserData().ShowReviewCount);
         Singleton<TapjoyManager>.Instance.Tracking("review",
@@ -98,6 +98,8 @@ public class ReviewDialogViewController : MonoBehaviour
 
         Singleton<GameSystem>.Instance.PopBackKeyCallback();
         m_Dialog.Hide();
+        Singleton<GameSystem>.Instance.GetUserData().IsLaterReview = true;
+        Singleton<GameSystem>.Instance.SaveData();
 
         var mailTo = "support@game-support.example";
         var subject = MyEscapeURL("");
@@ -119,5 +121,7 @@ public class ReviewDialogViewController : MonoBehaviour
                                                 "later",
                                                 0);
         m_Dialog.Hide();
+        Singleton<GameSystem>.Instance.GetUserData().IsLaterReview = true;
+        Singleton<GameSystem>.Instance.SaveData();
     }
 }

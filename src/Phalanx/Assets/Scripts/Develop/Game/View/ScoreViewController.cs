@@ -50,7 +50,7 @@ public class ScoreViewController : MonoBehaviour {
 		// ランダムでスコアUP 悪ふざけです。
 		m_ShowScore += UnityEngine.Random.Range(0, diff);
 
-		if( m_ShowScore > m_CurrentScore ){
+		if( m_ShowScore >= m_CurrentScore ){
 			m_ShowScore = m_CurrentScore;
 
 			if( !Singleton<GameSystem>.Instance.IsTutorial )
