@@ -51,9 +51,31 @@ namespace Example
 
 		#region Input
 
+		// The board as the game's camera shows it: the top left corner of cell (0, 0) on the screen and a cell's size.
+		private const float BOARD_LEFT = 11, BOARD_TOP = 1085, CELL_WIDTH = 138, CELL_HEIGHT = 210;
+		private const string BOARD_GIMICS = "ViewManager/m_ViewGame/MapGimicViewController";
+
+		// A finger down also presses, as the EventSystem's raycast would, the active pointer-down handler under it:
+		// a placed gimic in its board cell.
 		public static void Touch(float x, float y)
 		{
 			Input.SetTouch(TouchPhase.Began, new Vector2(x, y));
+			int column = (int)Math.Floor((x - BOARD_LEFT) / CELL_WIDTH);
+			int row = (int)Math.Floor((BOARD_TOP - y) / CELL_HEIGHT);
+			foreach (Component c in FadeShown() ? new Component[0] : Engine.FindAll<Component>().ToArray())
+			{
+				Transform parent = c.transform.parent;
+				if (!(c is IPointerDownHandler handler) || !c.gameObject.activeInHierarchy || parent == null
+					|| Engine.PathOf(parent.gameObject) != BOARD_GIMICS)
+				{
+					continue;
+				}
+				Vector3 at = c.transform.localPosition;
+				if ((int)Math.Round(at.x / CELL_WIDTH) == column && (int)Math.Round(-at.y / CELL_HEIGHT) == row)
+				{
+					Invoke(() => handler.OnPointerDown(new PointerEventData()));
+				}
+			}
 			Engine.Step();
 		}
 
@@ -89,7 +111,7 @@ namespace Example
 		// Calls a component's handler as a Button's onClick would; false when there is no such target.
 		public static bool Click(string target, string method, string arg = null)
 		{
-			Component c = Find(target);
+			Component c = TapTakenByFade() ? null : Find(target);
 			if (c == null)
 			{
 				return false;
@@ -115,7 +137,7 @@ namespace Example
 
 		public static bool Pointer(string target, bool down)
 		{
-			Component c = Find(target);
+			Component c = TapTakenByFade() ? null : Find(target);
 			if (c == null)
 			{
 				return false;
@@ -132,6 +154,24 @@ namespace Example
 				return true;
 			}
 			Out.WriteLine(target + " takes no pointer " + (down ? "down" : "up"));
+			return false;
+		}
+
+		// FadeManager's full-screen image takes every tap while it is shown as a raycast target.
+		private static bool FadeShown()
+		{
+			GameObject fade = Engine.Find("FadeManager/m_Image");
+			Image image = fade == null ? null : fade.GetComponent<Image>();
+			return image != null && image.isActiveAndEnabled && image.raycastTarget;
+		}
+
+		private static bool TapTakenByFade()
+		{
+			if (FadeShown())
+			{
+				Out.WriteLine("the fade is shown: the tap reaches nothing");
+				return true;
+			}
 			return false;
 		}
 

@@ -91,11 +91,21 @@ namespace Example
 			Engine.Inactive.Add("MessageDialogViewController.m_Dialog");
 			Engine.Inactive.Add("MessageDialogViewController.m_SimpleDialog");
 			Engine.Inactive.Add("TopBackGroundViewController.m_DescriptionObject");
+			// The top screen's panels, opened by their Show().
+			Engine.Inactive.Add("ViewControllerManager.TopOptionViewController");
+			Engine.Inactive.Add("ViewControllerManager.TopPlayerRecordViewController");
 			// Texts and buttons that the scene holds inside the object they show with.
-			foreach (string field in new[] { "m_Message", "m_TextButton1", "m_TextButton2", "m_Button1", "m_Button2", "m_ShowAdButton", "m_ButtonClose" })
+			foreach (string field in new[] { "m_Message", "m_Button1", "m_Button2", "m_ShowAdButton", "m_ButtonClose" })
 			{
 				Engine.Parents["MessageDialogViewController." + field] = "DialogManager/MessageDialogViewController/m_Dialog";
 			}
+			// Button labels inside the buttons that the code shows and hides.
+			Engine.Parents["MessageDialogViewController.m_TextButton1"] = "DialogManager/MessageDialogViewController/m_Dialog/m_Button1";
+			Engine.Parents["MessageDialogViewController.m_TextButton2"] = "DialogManager/MessageDialogViewController/m_Dialog/m_Button2";
+			Engine.Parents["ItemBuyDescriptionDialogViewController.m_ShowAdButtonText"] = "DialogManager/ItemBuyDescriptionDialog/m_ShowAdButtonObject";
+			Engine.Parents["ShowAdDialogViewController.m_ShowAdButtonText"] = "DialogManager/ConfirmShowAdDialog/m_ShowAdButton";
+			Engine.Parents["ShowAdDialogViewController.m_NotShowAdButtonText"] = "DialogManager/ConfirmShowAdDialog/m_CloseButton";
+			Engine.Parents["FreeJewelBonusBoxDialogViewController.m_OkButtonText"] = "DialogManager/FreeJewelBoxDialog/m_OkButtonParent";
 			Engine.Parents["MessageDialogViewController.m_SimpleDialogMessage"] = "DialogManager/MessageDialogViewController/m_SimpleDialog";
 			Engine.Parents["TopBackGroundViewController.m_Description"] = "ViewManager/m_ViewTop/TopBackGroundViewController/m_DescriptionObject";
 			Engine.Parents["TutorialManager.m_DescriptionText"] = "TutorialManager/m_DescriptionParent";

@@ -49,10 +49,16 @@ namespace Tests
 		public void AnItemBoughtWithJewelsIsRefundedOnQuitAndLandsInTheBarOnStart()
 		{
 			Game.StartPlayed(3, 30);
-			Game.StartToBuy();
+			Game.Until(() => !Game.Get<TopBonusBoxViewController>().IsPlayAnimation(), 10);
+			Host.Click("TopButtonViewController", "OnClickGameStart");
+			Host.Wait(0.5f);
+			// The fade takes a second tap: the game starts and charges once.
+			Assert.False(Host.Click("TopButtonViewController", "OnClickGameStart"));
+			Game.Until(() => Game.GameState() == GameView.STATE.BUY_GIMIC_LOOP, 10);
 			Assert.Equal(25, GameSystem.Instance.GetJewel());
 			Assert.True(Host.Click("ItemBuyObject#0", "OnClickButton"));
 			Assert.Contains("dialog: DialogManager/ItemBuyDescriptionDialog", Game.Screen());
+			Assert.DoesNotContain(MasterData.TextResources.GetByKey("GAME_SHOW_AD_DIALOG_BUTTON"), Game.Screen());
 			Host.Click("ItemBuyDescriptionDialogViewController", "OnClickBuyButton");
 			Assert.Equal(15, GameSystem.Instance.GetJewel());
 
@@ -161,9 +167,11 @@ namespace Tests
 			Assert.True(npc.GetPoint().x >= 7);
 
 			Drag(180, 6, 3);
-			int placed = Engine.FindAll<MapGimicObject>().ToList().FindIndex(g => g.gameObject.activeSelf && Game.Field<int>(g, "m_GimicId") == 101 && Game.Field<IntVector2>(g, "m_CurrentPoint").x == 6);
-			Host.Pointer("MapGimicObject#" + placed, true);
-			Host.Pointer("MapGimicObject#" + placed, true);
+			for (int tap = 0; tap < 2; tap++)
+			{
+				Host.Touch(80 + 138 * 6, 980 - 210 * 3);
+				Host.Release();
+			}
 			Host.Wait(0.5f);
 			Assert.Equal(0, Cell(6, 3).GimicId);
 		}

@@ -201,6 +201,7 @@ namespace Tests
 		public void TheBackKeyClosesDialogsThenAsksToQuit()
 		{
 			Game.StartPlayed(1, 30);
+			Assert.False(Host.Click("TopOptionViewController", "OnClickCloseButton"));
 			Click("TopButtonViewController", "OnClickHelpButton");
 			Host.Key(KeyCode.Escape);
 			Host.Wait(1);

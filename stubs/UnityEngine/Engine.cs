@@ -412,6 +412,8 @@ namespace UnityEngine
 		}
 
 		private static readonly List<GameObject> s_Laid = new List<GameObject>();
+		// Filled objects whose scene parent is filled after them: they move under it once the fill ends.
+		private static readonly List<KeyValuePair<GameObject, string>> s_LaterParents = new List<KeyValuePair<GameObject, string>>();
 
 		private static void EndLoad()
 		{
@@ -428,6 +430,11 @@ namespace UnityEngine
 					Fill(mb, path);
 				}
 			}
+			foreach (KeyValuePair<GameObject, string> later in s_LaterParents)
+			{
+				later.Key.transform.SetParent(Find(later.Value).transform, false);
+			}
+			s_LaterParents.Clear();
 			MonoBehaviour[] pending = s_PendingAwake.ToArray();
 			s_PendingAwake.Clear();
 			s_Filled.Clear();
@@ -540,6 +547,10 @@ namespace UnityEngine
 			string parentPath;
 			GameObject parent = Parents.TryGetValue(key, out parentPath) ? Find(parentPath) : null;
 			go.transform.SetParent((parent ?? owner.gameObject).transform, false);
+			if (parentPath != null && parent == null)
+			{
+				s_LaterParents.Add(new KeyValuePair<GameObject, string>(go, parentPath));
+			}
 			Component made = null;
 			if (typeof(Component).IsAssignableFrom(type))
 			{
