@@ -54,9 +54,9 @@ namespace Tests
 		public void ShopListsSplitByPlaceAndAd()
 		{
 			Assert.Equal(new[] { 401, 405 }, Shops.GetListForGameStartFix().Select(s => s.gimic_id));
-			Assert.Equal(new[] { 402 }, Shops.GetListForGameStartRandom().Select(s => s.gimic_id));
-			Assert.Equal(new[] { 403 }, Shops.GetListForNpcWithAd().Select(s => s.gimic_id));
-			Assert.Equal(new[] { 404 }, Shops.GetListForNpcWithoutAd().Select(s => s.gimic_id));
+			Assert.Equal(new[] { 201 }, Shops.GetListForGameStartRandom().Select(s => s.gimic_id));
+			Assert.Equal(new[] { 404 }, Shops.GetListForNpcWithAd().Select(s => s.gimic_id));
+			Assert.Equal(new[] { 403 }, Shops.GetListForNpcWithoutAd().Select(s => s.gimic_id));
 		}
 
 		[Fact]

@@ -66,6 +66,8 @@ namespace Tests
 			Game.Until(() => Game.TopState() == TopView.STATE.AVAILABLE_GAME_START, 10);
 			Assert.Equal(30, GameSystem.Instance.GetJewel());
 
+			// The two fixed items fill the bar's two free slots: the random one is an item that needs no slot.
+			Assert.All(MasterData.Shops.GetListForGameStartRandom(), shop => Assert.Contains(shop.gimic_id, new[] { 201, 202, 203 }));
 			Game.StartToBuy();
 			Host.Click("ItemBuyObject#0", "OnClickButton");
 			Host.Click("ItemBuyDescriptionDialogViewController", "OnClickBuyButton");
@@ -223,6 +225,8 @@ namespace Tests
 			Host.Click("ShowAdDialogViewController", "OnClickButtonYes");
 			Game.Until(() => Game.Get<GimicSelectViewController>().GetSelectObjectGimicId(4) != 0, 5);
 			Assert.DoesNotContain("Exception", Game.Log.ToString());
+			// Wind comes only from an item NPC, with the ad.
+			Assert.Contains(404, MasterData.Shops.GetListForNpcWithAd().Select(shop => shop.gimic_id));
 		}
 
 		[Fact]

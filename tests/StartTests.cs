@@ -1,4 +1,7 @@
+using System.Globalization;
 using System.Linq;
+using System.Reflection;
+using MasterData;
 using UnityEngine;
 using Xunit;
 
@@ -7,16 +10,34 @@ namespace Tests
 	public class StartTests
 	{
 		[Fact]
-		public void TheLogosLeadToTheTopScreenWithANewUser()
+		public void TheLogosLeadToTheTopScreenWithANewUserInTheSystemsLanguage()
 		{
-			Game.StartToTop();
+			CultureInfo culture = CultureInfo.CurrentUICulture;
+			CultureInfo.CurrentUICulture = new CultureInfo("fr-FR");
+			try
+			{
+				Game.StartToTop();
+			}
+			finally
+			{
+				CultureInfo.CurrentUICulture = culture;
+			}
 
 			Assert.Equal("MainScene", Engine.ActiveScene);
 			UserData user = GameSystem.Instance.GetUserData();
 			Assert.Equal(30, user.Jewel);
 			Assert.Equal(36, user.Name.Length);
+			Assert.Equal("fr", user.LanguageSetting);
 			Assert.Contains("m_TextGameStartJewelCount: 5", Game.Screen());
+			Example.Host.Key(KeyCode.Escape);
+			Assert.Contains("m_Message: Quitter le jeu", Game.Screen());
 			Assert.DoesNotContain("Exception", Game.Log.ToString());
+			// Every text has each of the twelve languages that the language dialog offers.
+			foreach (string language in GameSystem.Instance.LANGUAGE_STR_LIST)
+			{
+				FieldInfo column = typeof(TextResourceData).GetField(language);
+				Assert.All(TextResources.ToArray(), row => Assert.False(string.IsNullOrEmpty((string)column.GetValue(row)), row.key + " " + language));
+			}
 		}
 
 		[Fact]
