@@ -55,14 +55,24 @@ namespace Example
 		private const float BOARD_LEFT = 11, BOARD_TOP = 1085, CELL_WIDTH = 138, CELL_HEIGHT = 210;
 		private const string BOARD_GIMICS = "ViewManager/m_ViewGame/MapGimicViewController";
 
-		// A finger down also presses, as the EventSystem's raycast would, the active pointer-down handler under it:
-		// a placed gimic in its board cell.
 		public static void Touch(float x, float y)
 		{
 			Input.SetTouch(TouchPhase.Began, new Vector2(x, y));
+			PressUnder(x, y);
+			Engine.Step();
+		}
+
+		// A finger down also presses, as the EventSystem's raycast would, the active pointer-down handler under it:
+		// a placed gimic in its board cell.
+		private static void PressUnder(float x, float y)
+		{
+			if (FadeShown())
+			{
+				return;
+			}
 			int column = (int)Math.Floor((x - BOARD_LEFT) / CELL_WIDTH);
 			int row = (int)Math.Floor((BOARD_TOP - y) / CELL_HEIGHT);
-			foreach (Component c in FadeShown() ? new Component[0] : Engine.FindAll<Component>().ToArray())
+			foreach (Component c in Engine.FindAll<Component>().ToArray())
 			{
 				Transform parent = c.transform.parent;
 				if (!(c is IPointerDownHandler handler) || !c.gameObject.activeInHierarchy || parent == null
@@ -76,7 +86,6 @@ namespace Example
 					Invoke(() => handler.OnPointerDown(new PointerEventData()));
 				}
 			}
-			Engine.Step();
 		}
 
 		public static void Move(float x, float y)
