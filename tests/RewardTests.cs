@@ -84,6 +84,20 @@ namespace Tests
 		}
 
 		[Fact]
+		public void TheBackKeyAfterTheFreeJewelAdKeepsItsMultiplier()
+		{
+			UserData user = Game.StartPlayed(2, 0);
+			Host.Click("TopFreeJewelBoxObject", "OnClickBox");
+			Game.Until(() => DialogManager.Instance.FreeJewelBoxDialog.gameObject.activeSelf, 2);
+			UnityEngine.Random.InitState(2);
+			Host.Click("FreeJewelBonusBoxDialogViewController", "OnClickBox1");
+			Assert.Equal(200, Game.Field<int>(DialogManager.Instance.FreeJewelBoxDialog, "m_BonusNum"));
+			Host.Click("FreeJewelBonusBoxDialogViewController", "OnClickOkButton");
+			Host.Key(KeyCode.Escape);
+			Game.Until(() => user.Jewel == 2 * MasterData.GameDefines.GetByKey("KEY_TIME_BONUS_GET_JEWEL"), 3);
+		}
+
+		[Fact]
 		public void AReportedAchievementBecomesABoxOnTheNextTopScreenAndGivesItsReward()
 		{
 			Game.StartToTop();

@@ -144,7 +144,10 @@ namespace Tests
 			Assert.Contains(TextResources.GetByKey("NPC_DESCRIPTION_ID_1001"), items[5]);
 			Assert.Contains(TextResources.GetByKey("NPC_VEHICLE_DESCRIPTION_ID_2"), items[8]);
 
-			Click("HelpDialogViewController", "OnClickTutorialButton");
+			Assert.True(Host.Click("HelpDialogViewController", "OnClickTutorialButton"));
+			int logged = Game.Log.ToString().Length;
+			Host.Key(KeyCode.Escape);
+			Assert.DoesNotContain("Android Pop", Game.Log.ToString().Substring(logged));
 			Assert.True(TutorialManager.Instance.IsHelpTutorial);
 			Game.Until(() => GameSystem.Instance.IsTutorial && Game.TopState() == TopView.STATE.FINISH, 10);
 		}

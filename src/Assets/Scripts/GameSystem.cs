@@ -663,12 +663,12 @@ public class GameSystem : Singleton<GameSystem>
 	// アップロードにS3を使う
 	public string GetS3KeyName()
 	{
-		return "share/img/" + Singleton<GameSystem>.Instance.GetUserData().Name + Path.DirectorySeparatorChar + m_UploadFileName;
+		return "share/img/" + Singleton<GameSystem>.Instance.GetUserData().Name + "/" + m_UploadFileName;
 	}
 
 	public string GetS3KeyNameNewRecord()
 	{
-		return "share/img/" + Singleton<GameSystem>.Instance.GetUserData().Name + Path.DirectorySeparatorChar + m_UploadFileNameNewRecord;
+		return "share/img/" + Singleton<GameSystem>.Instance.GetUserData().Name + "/" + m_UploadFileNameNewRecord;
 	}
 
 	public string GetImageUrl()

@@ -267,6 +267,7 @@ public class HelpDialogViewController : MonoBehaviour, IInfiniteScrollSetup
     /// </summary>
     public void OnClickTutorialButton()
     {
+        Singleton<GameSystem>.Instance.PopBackKeyCallback();
         Hide();
 
         // チュートリアルトラッキング送信.

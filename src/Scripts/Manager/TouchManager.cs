@@ -47,6 +47,7 @@ public class TouchManager : Singleton<TouchManager>, IPointerDownHandler, IPoint
 	public void ClearCallback()
 	{
 		m_EventStack.Clear();
+		m_TouchEventCallback = null;
 	}
 	
 	public void PushCallback(System.Action<STATE> touchEventCallback)
@@ -64,6 +65,8 @@ public class TouchManager : Singleton<TouchManager>, IPointerDownHandler, IPoint
 		
 		if (m_EventStack.Count != 0)
 			m_TouchEventCallback = m_EventStack.Peek() as Action<TouchManager.STATE>;
+		else
+			m_TouchEventCallback = null;
 		
 		Debug.Log("Pop : " + m_EventStack.Count);
 	}

@@ -471,7 +471,10 @@ public class FreeJewelBonusBoxDialogViewController : MonoBehaviour
     /// </summary>
     public void OnClickCloseButton()
     {
-        m_BonusNum = 100;
+        if (!m_IsShowAd)
+        {
+            m_BonusNum = 100;
+        }
         Hide();
     }
 

@@ -127,6 +127,11 @@ public class FacebookManager : Singleton<FacebookManager>
 
 		FB.API(queryString, HttpMethod.GET, delegate(IGraphResult graphResult)
 		{
+				if (graphResult.Error != null)
+				{
+					Debug.Log(graphResult.Error);
+					return;
+				}
 				//アバター画像をテクスチャにして設定
 				var sprite = Sprite.Create(graphResult.Texture, new Rect(0,0,128,128), new Vector2());
 				image.sprite = sprite;
@@ -141,7 +146,7 @@ public class FacebookManager : Singleton<FacebookManager>
 	public void GetScoreList(System.Action<List<FBData.Score>> callback)
 	{
 		m_CallbackGetScore = callback;
-		FB.API("/app/scores?/fields=score,user.limit(3)", HttpMethod.GET, ScoresCallback);
+		FB.API("/app/scores?fields=score,user.limit(3)", HttpMethod.GET, ScoresCallback);
 	}
 
 	/// <summary>

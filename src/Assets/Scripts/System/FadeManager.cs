@@ -109,36 +109,36 @@ public class FadeManager : Singleton<FadeManager>
 			case FADE_IN:
 			{
 				m_Ratio += Time.deltaTime / m_Duration;
+				m_Color = m_Image.color;
+				m_Color.a = Util.Lerp.Linear(m_Ratio, 1, 0);
+				m_Image.color = m_Color;
 				if(m_Ratio >= 1)
 				{
 					m_Image.enabled = false;
 					m_Ratio = 1;
+					ChangeState(FADE_NONE);
 					if(m_Callback != null)
 					{
 						m_Callback();
 					}
-					ChangeState(FADE_NONE);
 				}
-				m_Color = m_Image.color;
-				m_Color.a = Util.Lerp.Linear(m_Ratio, 1, 0);
-				m_Image.color = m_Color;
 				break;
 			}
 			case FADE_OUT:
 			{
 				m_Ratio += Time.deltaTime / m_Duration;
+				m_Color = m_Image.color;
+				m_Color.a = Util.Lerp.Linear(m_Ratio, 0, 1);
+				m_Image.color = m_Color;
 				if(m_Ratio >= 1)
 				{
 					m_Ratio = 1;
+					ChangeState(FADE_NONE);
 					if(m_Callback != null)
 					{
 						m_Callback();
 					}
-					ChangeState(FADE_NONE);
 				}
-				m_Color = m_Image.color;
-				m_Color.a = Util.Lerp.Linear(m_Ratio, 0, 1);
-				m_Image.color = m_Color;
 				break;
 			}
 		}

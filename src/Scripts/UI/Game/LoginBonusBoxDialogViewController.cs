@@ -84,7 +84,7 @@ public class LoginBonusBoxDialogViewController : MonoBehaviour
         Singleton<SoundManager>.Instance.PlaySE(SOUNDLIST.SE_1_CLICK_BUTTON, 0.5f);
 
         // 接続不可能
-        if (Application.internetReachability == NetworkReachability.NotReachable)
+        if (!m_IsShowAd && Application.internetReachability == NetworkReachability.NotReachable)
         {
             FailedShowAd();
             return;

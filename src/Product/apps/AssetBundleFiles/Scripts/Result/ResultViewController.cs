@@ -223,7 +223,7 @@ public class ResultViewController : MonoBehaviour
 			break;
 		}
 		case ResultViewController.STATE.SHOW_HEART_LOOP:
-			if (this.m_RankObject.IsFinished())
+			if (this.m_HeartObject1.IsFinished() && this.m_HeartObject2.IsFinished())
 			{
 				this.ChangeState(ResultViewController.STATE.SAVE_SCREEN_SHOT_INIT);
 			}
