@@ -211,6 +211,13 @@ namespace Tests
 			Host.Release();
 			Assert.Equal(1f, Time.timeScale);
 			Assert.Equal(1, GameSystem.Instance.GetGameRecordData().m_FastForwardCount);
+			float held = GameSystem.Instance.GetGameRecordData().GetFastForwardTime();
+			Assert.InRange(held, 0.9f, 1.1f);
+			// A touch on the bar starts no fast forward and adds no time to it.
+			Host.Touch(180, SLOT_Y);
+			Host.Wait(1);
+			Host.Release();
+			Assert.Equal(held, GameSystem.Instance.GetGameRecordData().GetFastForwardTime());
 		}
 
 		[Fact]

@@ -75,9 +75,11 @@ public class MapGimicElectroShockObject : MonoBehaviour
 			return;
 		}
 
+#if UNITY_EDITOR
 		if(Input.GetKeyDown(KeyCode.Space)){
 			StartAnimation();
 		}
+#endif
 
 		switch( m_State ) {
 			case STATE.COOL_TIME_INIT:

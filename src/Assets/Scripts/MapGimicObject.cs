@@ -588,8 +588,10 @@ public class MapGimicObject
             case (int)MapGimicId.SPRING:
             case (int)MapGimicId.BOND:
                 {
+                    StopCountDown();
                     StartDisappearAnimation();
                     stateData.Reset();
+                    Singleton<GameSystem>.Instance.GetGameRecordData().AddDeleteGimicCount(m_GimicId);
                     Singleton<SoundManager>.Instance.PlaySE(SOUNDLIST.SE_39_ITEM_DELETE, 0.8f);
                     break;
                 }
@@ -609,7 +611,6 @@ public class MapGimicObject
         if(m_ClickCount >= 2)
         {
             DeleteGimic();
-            Singleton<GameSystem>.Instance.GetGameRecordData().AddDeleteGimicCount(m_GimicId);
         }
     }
 }

@@ -224,7 +224,9 @@ public class MapGimicRockFallObject : MonoBehaviour {
 	{
 		bool isAnimation =
 			m_State == STATE.ANIMATION_INIT ||
-			m_State == STATE.ANIMATION_LOOP;
+			m_State == STATE.ANIMATION_LOOP ||
+			m_State == STATE.ANIMATION_FALL_INIT ||
+			m_State == STATE.ANIMATION_FALL_LOOP;
 		return isAnimation;
 	}
 

@@ -135,12 +135,13 @@ public class FastForwardViewController : MonoBehaviour
 		}
 		if (Input.GetTouch(0).phase == TouchPhase.Ended)
 		{
-			if (!this.IsEnable())
+			if (!this.IsEnable() || this.m_ElapseTime == 0f)
 			{
 				return;
 			}
 			Singleton<GameSystem>.Instance.GetGameRecordData().AddFastForwardTime(Time.realtimeSinceStartup - this.m_ElapseTime);
 			Singleton<GameSystem>.Instance.SetFastForwardSpeed(1f);
+			this.m_ElapseTime = 0f;
 		}
 	}
 }

@@ -41,6 +41,8 @@ public class ComboViewController : MonoBehaviour
                 {
                     if (Singleton<GameSystem>.Instance.IsTutorial == true)
                     {
+                        m_ElapseTime = 0.0f;
+                        m_ComboCount = 0;
                         return;
                     }
 

@@ -140,7 +140,7 @@ public class NpcCharacterAnimation : MonoBehaviour
 
     public void ChangeState(int state)
     {
-        if(m_PrevState != state)
+        if(m_State != state)
         {
             m_Index = 0;
             m_PrevIndex = 0;

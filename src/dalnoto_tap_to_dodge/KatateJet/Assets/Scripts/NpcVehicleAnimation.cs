@@ -130,7 +130,7 @@ public class NpcVehicleAnimation : MonoBehaviour {
 
 	public void ChangeState(int state)
 	{
-		if (m_PrevState != state) {
+		if (m_State != state) {
 			m_Index = 0;
 			m_PrevIndex = 0;
 			m_Frame = 0.0f;
