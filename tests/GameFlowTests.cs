@@ -6,7 +6,7 @@ using Xunit;
 
 namespace Tests
 {
-	// Pause, save and load, give up, game over and continue, the result and the tutorial (JOBS.md 5, 23 to 27).
+	// Pause, save and load, give up, game over and continue, the result and the tutorial.
 	public class GameFlowTests
 	{
 		// New game from the top screen, the free items taken, until the stage runs.

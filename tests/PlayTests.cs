@@ -6,7 +6,7 @@ using Xunit;
 
 namespace Tests
 {
-	// Jobs 18-22: buying items, a stage's play, gimics and items from the bar, fast forward, item NPCs.
+	// Buying items, a stage's play, gimics and items from the bar, fast forward, item NPCs.
 	public class PlayTests
 	{
 		private const float SLOT_Y = 125;

@@ -8,7 +8,7 @@ using Xunit;
 
 namespace Tests
 {
-	// The top screen's buttons (JOBS.md 4, 6-10, 15-17) as a user who has played once finds them.
+	// The top screen's buttons as a user who has played once finds them.
 	public class TopScreenTests
 	{
 		private static void Click(string target, string method, string arg = null)
