@@ -719,11 +719,7 @@ public class GameSystem : Singleton<GameSystem>
 	// サーバーに送受信、プラットフォーム取得の際に使用するもの
 	public string GetPlatForm()
 	{
-		string platForm = string.Empty;
-
-		platForm = "and";
-
-		return platForm;
+		return "and";
 	}
 
 	// サーバーの情報取得用のURLを作る

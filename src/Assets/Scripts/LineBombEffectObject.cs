@@ -60,7 +60,7 @@ public class LineBombEffectObject : MonoBehaviour
         switch (m_State)
         {
             case STATE.ROW_INIT:
-                for (int i = 0; i < 15; i++)
+                for (int i = 0; i < MapViewController.MAP_MAX_WIDTH_CAPACITY; i++)
                 {
                     m_EffectObjects[i].StartAnimation(Singleton<ViewControllerManager>.Instance.MapViewController.GetMapPieceObject(i, m_LineY).transform.position);
                 }
@@ -82,7 +82,7 @@ public class LineBombEffectObject : MonoBehaviour
                 break;
 
             case STATE.COL_INIT:
-                for (int i = 0; i < 4; i++)
+                for (int i = 0; i < MapViewController.MAP_MAX_HEIGHT_CAPACITY; i++)
                 {
                     m_EffectObjects[i].StartAnimation(Singleton<ViewControllerManager>.Instance.MapViewController.GetMapPieceObject(m_LineX, i).transform.position);
                 }

@@ -39,14 +39,14 @@ public class MapGimicMineObject : MonoBehaviour
         m_CurrentPoint = pt;
         transform.localPosition = Singleton<ViewControllerManager>.Instance.MapViewController.GetMapPiecePosition(pt);
         m_Image.color = Color.white;
-		m_Image.sprite = Singleton<ResourceManager>.Instance.GetMapGimicSprite(5);
+		m_Image.sprite = Singleton<ResourceManager>.Instance.GetMapGimicSprite(ContactTypes.Mine);
 		m_Image.SetNativeSize();
         m_Image.transform.localPosition = new Vector3(0, 20.0f, 0);
 
         m_CoolTimeText.color = Color.white;
 		m_CoolTimeText.transform.localPosition = new Vector3(0, -60.0f, 0);
 
-        m_Duration = MasterData.Gimics.Get(5).cool_time + 1.0f;
+        m_Duration = MasterData.Gimics.Get(ContactTypes.Mine).cool_time + 1.0f;
         if (isEnableCoolTime == false)
         {
             m_Duration = 0.0f;//回復状態にする
@@ -74,7 +74,7 @@ public class MapGimicMineObject : MonoBehaviour
             case STATE.COOL_TIME_INIT:
                 {
                     m_Time = 0.0f;
-					m_Image.sprite = Singleton<ResourceManager>.Instance.GetMapGimicSprite(5);
+					m_Image.sprite = Singleton<ResourceManager>.Instance.GetMapGimicSprite(ContactTypes.Mine);
                     m_Image.color = Color.black;
 
 					m_CoolTimeText.text = ( (int)m_Duration - 1).ToString();
@@ -91,7 +91,7 @@ public class MapGimicMineObject : MonoBehaviour
                         m_Time = m_Duration;
                         ChangeState(STATE.WAITING_INIT);
                         m_CoolTimeText.gameObject.SetActive(false);
-						m_Image.sprite = Singleton<ResourceManager>.Instance.GetMapGimicSprite(5);
+						m_Image.sprite = Singleton<ResourceManager>.Instance.GetMapGimicSprite(ContactTypes.Mine);
                         m_Image.color = Color.white;
 
                         if(m_Duration != 0.0f)
@@ -120,7 +120,7 @@ public class MapGimicMineObject : MonoBehaviour
 					m_AnimationIndex = 1 + ((int)m_AnimationFrame % 2);
                     if (m_AnimationIndex - m_PrevAnimationIndex != 0)
                     {
-						m_Image.sprite = Singleton<ResourceManager>.Instance.GetMapGimicSprite(5, m_AnimationIndex);
+						m_Image.sprite = Singleton<ResourceManager>.Instance.GetMapGimicSprite(ContactTypes.Mine, m_AnimationIndex);
                     }
                     break;
                 }
@@ -155,7 +155,7 @@ public class MapGimicMineObject : MonoBehaviour
                         {
                             m_AnimationIndex = 4;
                         }
-						m_Image.sprite = Singleton<ResourceManager>.Instance.GetMapGimicSprite(5, m_AnimationIndex);
+						m_Image.sprite = Singleton<ResourceManager>.Instance.GetMapGimicSprite(ContactTypes.Mine, m_AnimationIndex);
                         m_Image.SetNativeSize();
                     }
                     break;
@@ -185,37 +185,37 @@ public class MapGimicMineObject : MonoBehaviour
 
             for(int i = 0; i < npcViewController.GetNpcObjectLength(); ++i)
             {
-                NpcObject obj = npcViewController.GetNpcObject(i);
-                if (obj.IsFinishedAllAction())
+                NpcObject npc = npcViewController.GetNpcObject(i);
+                if (npc.IsFinishedAllAction())
                 {
                     continue;
                 }
 
-                if (obj.IsDead())
+                if (npc.IsDead())
                 {
                     continue;
                 }
 
                 //爆弾の反応しないNPCにあたってないか.
-                if (obj.IsEffectDamage() == false)
+                if (npc.IsEffectDamage() == false)
                 {
                     continue;
                 }
 
                 
-                IntVector2 objPt = obj.GetPoint();
-                IntVector2 direction = mapViewController.GetMapPoint(obj.GetPosition());
+                IntVector2 npcPoint = npc.GetPoint();
+                IntVector2 npcMapPoint = mapViewController.GetMapPoint(npc.GetPosition());
 
 
-                if (objPt.x == x && objPt.y == y)
+                if (npcPoint.x == x && npcPoint.y == y)
                 {
-                    obj.StartDeadAnimation(ContactTypes.Mine);
+                    npc.StartDeadAnimation(ContactTypes.Mine);
                 }
 
 
-                if (direction.x == x && direction.y == y)
+                if (npcMapPoint.x == x && npcMapPoint.y == y)
                 {
-                    obj.StartDeadAnimation(ContactTypes.Mine);
+                    npc.StartDeadAnimation(ContactTypes.Mine);
                 }
             }
         }
@@ -230,8 +230,7 @@ public class MapGimicMineObject : MonoBehaviour
 	}
     public bool IsAnimation()
     {
-        bool flag = (m_State == STATE.ANIMATION_INIT || m_State == STATE.ANIMATION_LOOP);
-        return flag;
+        return (m_State == STATE.ANIMATION_INIT || m_State == STATE.ANIMATION_LOOP);
     }
     public bool IsAvailable()
     {

@@ -199,7 +199,7 @@ public class MapViewController : MonoBehaviour
             m_MapPieceObjects[i].SetPosition(GetMapPiecePosition(wCnt, hCnt));
 
             MapPieceStateData stateData = m_MapPieceObjects[i].GetStateData();
-            if(stateData.GimicId != 0 && stateData.GimicId != 203)
+            if(stateData.GimicId != 0 && stateData.GimicId != (int)MapGimicId.PUNCH_GUARD)
             {
                 Singleton<ViewControllerManager>.Instance.MapGimicViewController.SetMapGimicObject(new IntVector2(wCnt, hCnt), stateData.GimicId);
             }
@@ -255,7 +255,7 @@ public class MapViewController : MonoBehaviour
                 return;
             }
 
-            Singleton<ViewControllerManager>.Instance.MapGimicBeatViewController.SetBeat(2, Singleton<TutorialManager>.Instance.BOMB_POINT, false);
+            Singleton<ViewControllerManager>.Instance.MapGimicBeatViewController.SetBeat((int)Constant.Manager.MapGimick.TYPE.BOMB, Singleton<TutorialManager>.Instance.BOMB_POINT, false);
             return;
         }
 

@@ -146,7 +146,7 @@ public class MapCursorObject : MonoBehaviour {
 
 	}
 
-	private	bool	SetCursorLine(int useGimicId)
+	private	bool	IsAreaGimic(int useGimicId)
 	{
 		switch(useGimicId)
 		{
@@ -184,7 +184,7 @@ public class MapCursorObject : MonoBehaviour {
 			}
 			return;
 		}
-		if(SetCursorLine(useGimicId))
+		if(IsAreaGimic(useGimicId))
 		{
 			m_IsPossibleSet = true;
 			return;

@@ -36,7 +36,7 @@ public class SoundManager : Singleton<SoundManager>
 
 	private float m_StopTime;
 
-	private BGMLIST m_BgmList = BGMLIST.NONE;
+	private BGMLIST m_CurrentBgm = BGMLIST.NONE;
 
 	/// <summary>
 	/// SEを鳴らす
@@ -68,7 +68,7 @@ public class SoundManager : Singleton<SoundManager>
 	public void PlayBGM(BGMLIST bgm)
 	{
 		// 同じなら途中から再生
-		if (m_BgmList == bgm)
+		if (m_CurrentBgm == bgm)
 		{
 			if (m_BGMAudioSource.isPlaying == false)
 			{
@@ -77,7 +77,7 @@ public class SoundManager : Singleton<SoundManager>
 			return;
 		}
 	
-		m_BgmList = bgm;
+		m_CurrentBgm = bgm;
 		int bgmIndex = (int)bgm;
 		if(bgmIndex >= m_BGMList.Length)
 		{

@@ -88,8 +88,7 @@ public class GameOverViewController : MonoBehaviour
 
 	private void AppleTvTouchCallback(TouchManager.STATE state)
 	{
-		TouchManager.STATE state2 = state;
-		if (state2 == TouchManager.STATE.CLICK)
+		if (state == TouchManager.STATE.CLICK)
 		{
 			if (!this.IsFinishedAnimation())
 			{

@@ -42,8 +42,8 @@ public class NpcCharacterAnimation : MonoBehaviour
         m_NpcId = npcId;
 
         m_IsAnimation = false;
-        m_State = 1;
-        m_PrevState = 1;
+        m_State = STATE.IDLE_LOOP;
+        m_PrevState = STATE.IDLE_LOOP;
 
         if(m_EffectImage != null)
         {
@@ -65,7 +65,7 @@ public class NpcCharacterAnimation : MonoBehaviour
         m_PrevIndex = 0;
 
         m_EffectImage.gameObject.SetActive(true);
-        m_EffectImage.sprite = Singleton<ResourceManager>.Instance.GetMapGimicSprite(4, 5);
+        m_EffectImage.sprite = Singleton<ResourceManager>.Instance.GetMapGimicSprite(MapData.MP_GIMIC_TYPE.CAR_ELECTRO_SHOCK, 5);
         m_EffectImage.SetNativeSize();
 
         m_IsElectroEffect = true;
@@ -97,7 +97,7 @@ public class NpcCharacterAnimation : MonoBehaviour
                 return;
             }
 
-            m_EffectImage.sprite = Singleton<ResourceManager>.Instance.GetMapGimicSprite(4, 5 + m_Index);
+            m_EffectImage.sprite = Singleton<ResourceManager>.Instance.GetMapGimicSprite(MapData.MP_GIMIC_TYPE.CAR_ELECTRO_SHOCK, 5 + m_Index);
 
             if ((int)m_Frame >= 3)
             {
