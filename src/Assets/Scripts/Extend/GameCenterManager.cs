@@ -134,10 +134,10 @@ public class GameCenterManager : Singleton<GameCenterManager>
 			LeaderboardTimeSpan.AllTime,
 			(LeaderboardScoreData data) => 
 			{
-				int score = data.PlayerScore.rank;
+				int rank = data.PlayerScore.rank;
 				if (m_CallbackLoadScore != null)
 				{
-					m_CallbackLoadScore(score);
+					m_CallbackLoadScore(rank);
 				}
 			});
 	}
@@ -153,7 +153,7 @@ public class GameCenterManager : Singleton<GameCenterManager>
 			Singleton<GameSystem>.Instance.GetUserData().IsCancelGpgs = false;
 			Singleton<GameSystem>.Instance.SaveData();
 			Debug.Log("Authenticated");
-			Social.LoadAchievements(CallbacLoadAchievements);
+			Social.LoadAchievements(CallbackLoadAchievements);
 			LoadScores();
 		}
 		else
@@ -164,7 +164,7 @@ public class GameCenterManager : Singleton<GameCenterManager>
 		}
 	}
 
-	void CallbacLoadAchievements(IAchievement[] achievements)
+	void CallbackLoadAchievements(IAchievement[] achievements)
 	{
 		if (achievements.Length == 0)
 		{

@@ -149,8 +149,8 @@ public class NpcObject : MonoBehaviour
 		m_NpcGimicId = npcGimicId;
 		m_NpcVehicleId = vehicleId;
 
-		m_HelpAnimation.gameObject.SetActive(m_NpcId == 101);
-		if (m_NpcId == 101) {
+		m_HelpAnimation.gameObject.SetActive(m_NpcId == NpcData.NPC_ID.NEH);
+		if (m_NpcId == NpcData.NPC_ID.NEH) {
 			m_HelpAnimation.StartAnimation(true);
 		}
 
@@ -280,7 +280,7 @@ public class NpcObject : MonoBehaviour
 		MapPieceStateData mapPieceStateData =  mapPieceObject.GetStateData();
 
 		//スピードを計算する
-		if (mapPieceStateData.GimicId == 304) {
+		if (mapPieceStateData.GimicId == (int)MapGimicId.BOND) {
 			m_MoveVelocity *= 0.5f;
 		}
 	}
@@ -402,7 +402,7 @@ public class NpcObject : MonoBehaviour
 	//味方判定
 	public bool IsAlly()
 	{
-		return m_NpcId == 101;
+		return m_NpcId == NpcData.NPC_ID.NEH;
 	}
 
 	//エフェクト有効判定（他プレイヤーからの攻撃類）
@@ -515,7 +515,7 @@ public class NpcObject : MonoBehaviour
 			return;
 		}
 
-		if (m_NpcId == 1001) {
+		if (m_NpcId == NpcData.NPC_ID.ADNPC0) {
 			//アイテムを取得する
 			MasterData.ShopData shopData = m_NpcViewController.GetDropItemData();
 			ViewControllerManager.Instance.GimicGetEffectViewController.SetEffectObject(shopData, m_CacheTransform.position);
@@ -695,7 +695,7 @@ public class NpcObject : MonoBehaviour
 		MapPieceStateData mapPieceStateData = mapPieceObject.GetStateData();
 
 		//二股の場合は削除しない
-		if (mapPieceStateData.GimicId == 304) {
+		if (mapPieceStateData.GimicId == (int)MapGimicId.BOND) {
 			return;
 		}
 
@@ -746,7 +746,7 @@ public class NpcObject : MonoBehaviour
 		}
 
 		//赤ちゃんの場合
-		if (m_NpcId == 2) {
+		if (m_NpcId == NpcData.NPC_ID.D) {
 			m_NpcEffectValue += 1;
 			if (m_NpcEffectValue >= 2) {
 
@@ -958,7 +958,7 @@ public class NpcObject : MonoBehaviour
 		}
 		
 		//設定値を取得しておく
-		MasterData.GimicData gimicData = MasterData.Gimics.Get(405);
+		MasterData.GimicData gimicData = MasterData.Gimics.Get(MapData.MP_GIMIC_TYPE.ICE);
 		//停止時間を計算する
 		StartStay(gimicData.effect_value_1);
 
@@ -1077,14 +1077,14 @@ public class NpcObject : MonoBehaviour
 			ChangeMoveDirection(0);
 
 			//ボーナスキャラの場合
-			if (m_NpcId == 1001 || m_NpcId == 1002) {
+			if (m_NpcId == NpcData.NPC_ID.ADNPC0 || m_NpcId == NpcData.NPC_ID.ADHEART) {
 				m_NpcViewController.SubDeployBonusCount();
 				FinishAllActionBonus();
 				return;
 			}
 
 			//味方の場合
-			if (m_NpcId == 101) {
+			if (m_NpcId == NpcData.NPC_ID.NEH) {
 
 				//味方の場合はスコアを加算する
 				int score = MasterData.Npcs.Get(m_NpcId).score;
@@ -1240,7 +1240,7 @@ public class NpcObject : MonoBehaviour
 		//撃破クリア条件用
 		m_DefeatBeatGimicId = mapGimicId;
 		
-		if(m_DefeatBeatGimicId == 4){
+		if(m_DefeatBeatGimicId == NPC_DEAD_REASON.ELECTRO){
 			if(m_NpcVehicleId != 0){
 				m_VehicleObject.StartElectroEffect ();
 			}else{
@@ -1292,7 +1292,7 @@ public class NpcObject : MonoBehaviour
     {
 		if (m_Step == 0) {
 
-			if (m_NpcId != 101) {
+			if (m_NpcId != NpcData.NPC_ID.NEH) {
 
 				//コンボの更新を行う
 
@@ -1310,7 +1310,7 @@ public class NpcObject : MonoBehaviour
 			}
 
 			//味方ソアラの場合
-			if (m_NpcId == 101) {
+			if (m_NpcId == NpcData.NPC_ID.NEH) {
 				//味方の場合は、ライフを減らす
 				GameSystem.Instance.DecreaseLife();
 				//逃しアニメーションを起動する
@@ -1318,7 +1318,7 @@ public class NpcObject : MonoBehaviour
 			}
 
 			//NPC撃破数を記録する
-			if (m_NpcId != 1001 && m_NpcId != 1002) {
+			if (m_NpcId != NpcData.NPC_ID.ADNPC0 && m_NpcId != NpcData.NPC_ID.ADHEART) {
 				StageManager.Instance.AddDeadNpcCount();
 				ViewControllerManager.Instance.StageWaveViewController.UpdateLeftNpcCount();
 			}
@@ -1331,13 +1331,13 @@ public class NpcObject : MonoBehaviour
 				case 2:
 				case 3:
 				case 5:
-				case 401:
-				case 402:
-				case 403:
+				case NPC_DEAD_REASON.BOMB:
+				case NPC_DEAD_REASON.BOMB_HORIZONTAL:
+				case NPC_DEAD_REASON.BOMB_VERTICAL:
 					m_CharacterObject.StartAnimation(9);
 					Singleton<SoundManager>.Instance.PlaySE(SOUNDLIST.SE_33_BOMB_DEAD, 0.8f);
 					break;
-				case 4:
+				case NPC_DEAD_REASON.ELECTRO:
 					m_CharacterObject.StartAnimation(10);
 					Singleton<SoundManager>.Instance.PlaySE(SOUNDLIST.SE_34_ELECTRO_SHOCK_DEAD, 0.8f);
 					break;
@@ -1362,7 +1362,7 @@ public class NpcObject : MonoBehaviour
 			//クリーチャーが死亡状態で、アニメーションが終了してたら表示を止める
 			if (m_CharacterObject.IsFinishDeadAnimation()) {
 				//ボーナスキャラの場合は、ポップアップダイアログを行う
-				if (m_NpcId == 1001 || m_NpcId == 1002) {
+				if (m_NpcId == NpcData.NPC_ID.ADNPC0 || m_NpcId == NpcData.NPC_ID.ADHEART) {
 					ShowDeadDialog();
 				} else {
 					FinishAllAction();
@@ -1401,7 +1401,7 @@ public class NpcObject : MonoBehaviour
 			m_VehicleObject.StartRobotDamageAnimation(1);
 
 			//電気ショック判定の場合は乗り物だけを破壊する（乗りなし敵を追加する）
-			if(m_DefeatBeatGimicId == 4){
+			if(m_DefeatBeatGimicId == NPC_DEAD_REASON.ELECTRO){
 				//乗りなし敵を追加する
 				NpcObject newNpc =  ViewControllerManager.Instance.NpcViewController.DeployNpcObjectByCustom(m_NpcId, 0, 0, m_CurrentMapPoint);
 				newNpc.CopyNpcObject(this);
@@ -1458,7 +1458,7 @@ public class NpcObject : MonoBehaviour
 			Singleton<ViewControllerManager>.Instance.ScoreEffectViewController.StartAnimation(score, m_CacheTransform.localPosition);
 
 			//電気ショック判定の場合は乗り物だけを破壊する（乗りなし敵を追加する）
-			if (m_DefeatBeatGimicId == 4) {
+			if (m_DefeatBeatGimicId == NPC_DEAD_REASON.ELECTRO) {
 
 				//乗りなし敵を追加する
 				NpcObject newNpc =  ViewControllerManager.Instance.NpcViewController.DeployNpcObjectByCustom(m_NpcId, 0, 0, m_CurrentMapPoint);
@@ -1499,15 +1499,15 @@ public class NpcObject : MonoBehaviour
     private void ProcEffectGimic()
     {
 		//滑るバナナギミック
-		if (m_DefeatGimicId == 104) {
+		if (m_DefeatGimicId == (int)MapGimicId.BANANA) {
 			ProcEffectBanana();
 		}
 		//バネ
-		else if (m_DefeatGimicId == 103) {
+		else if (m_DefeatGimicId == (int)MapGimicId.SPRING) {
 			ProcEffectSpring();
 		}
 		//二股ギミック
-		else if (m_DefeatGimicId == 304) {
+		else if (m_DefeatGimicId == (int)MapGimicId.BOND) {
 			ProcEffectBond();
 		}
     }
@@ -1535,9 +1535,9 @@ public class NpcObject : MonoBehaviour
 
 			m_Ratio = 0f;
 
-			int addX = m_CurrentMapPoint.x;
-			int tmpY = m_CurrentMapPoint.y + 1;
-			if (!m_MapViewController.IsOutOfRangeArray(addX, tmpY)) {
+			int nextX = m_CurrentMapPoint.x;
+			int nextY = m_CurrentMapPoint.y + 1;
+			if (!m_MapViewController.IsOutOfRangeArray(nextX, nextY)) {
 				AddCurrentPoint(0, 1);
 			}
 			//演出用にずり下げを行う
@@ -1772,7 +1772,7 @@ public class NpcObject : MonoBehaviour
 					FinishAllAction();
 				}
 				//ボーナスキャラが目的地にある場合はそのままにしておく
-				else if (m_IsFlyContinue && m_NpcId == 1002) {
+				else if (m_IsFlyContinue && m_NpcId == NpcData.NPC_ID.ADHEART) {
 					FinishAllActionBonus();
 					m_NpcViewController.SubDeployBonusCount();
 				}
@@ -1882,8 +1882,8 @@ public class NpcObject : MonoBehaviour
 				m_Ratio = 1f;
 			}
 			
-			float tmpRatio = Util.Lerp.Linear(m_Ratio, 0f, 180f);
-			float ratio = Mathf.Sin(Mathf.Deg2Rad * (tmpRatio)); 
+			float angle = Util.Lerp.Linear(m_Ratio, 0f, 180f);
+			float ratio = Mathf.Sin(Mathf.Deg2Rad * (angle)); 
 			m_CacheTransform.transform.localPosition = Util.Lerp.Linear(ratio, m_StartPosition, m_EndPosition);
 		}
 	}
@@ -2062,14 +2062,14 @@ public class NpcObject : MonoBehaviour
 			if (m_Ratio > m_StayTime) {
 
 				//太っちょの場合は右に進む
-				if (m_NpcId == 3) {
+				if (m_NpcId == NpcData.NPC_ID.G) {
 					StartMove(4);
 					CheckMapPoint();
 
 					m_IsNpcEffect = false;
 				}
 				//赤ちゃんの場合は右上に進む
-				else if (m_NpcId == 2) {
+				else if (m_NpcId == NpcData.NPC_ID.D) {
 					StartMove(2);
 					CheckMapPoint();
 				}
