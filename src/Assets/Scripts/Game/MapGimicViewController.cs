@@ -19,7 +19,7 @@ public class MapGimicViewController : MonoBehaviour
 	{
 		for( int i = 0; i < m_MapGimicObjects.Length; ++ i )
 		{
-			if( m_MapGimicObjects[ i ].GetGimicId() != 203 )
+			if( m_MapGimicObjects[ i ].GetGimicId() != (int)MapGimicId.PUNCH_GUARD )
 			{
 				m_MapGimicObjects[ i ].StartDisappearOnlyAnimation();
 			}
@@ -70,7 +70,7 @@ public class MapGimicViewController : MonoBehaviour
 		{
 			MapPieceObject mapPieceObject = ViewControllerManager.Instance.
 				MapViewController.GetMapPieceObject( setPoints[ i ] );
-			if( mapPieceObject.GetStateData().GimicId != 203 )
+			if( mapPieceObject.GetStateData().GimicId != (int)MapGimicId.PUNCH_GUARD )
 			{
 				return false;
 			}
@@ -103,19 +103,19 @@ public class MapGimicViewController : MonoBehaviour
 
 		if( !isEmpty )
 		{
-			int length = Random.Range( 0, setPoints.Length );
-			m_SetGuardPoint = setPoints[ length ];
+			int index = Random.Range( 0, setPoints.Length );
+			m_SetGuardPoint = setPoints[ index ];
 		}
 		else
 		{
 			while( true )
 			{
-				int length = Random.Range( 0, setPoints.Length );
+				int index = Random.Range( 0, setPoints.Length );
 				MapPieceObject mapPieceObject = ViewControllerManager.Instance.
-					MapViewController.GetMapPieceObject( setPoints[ length ] );
+					MapViewController.GetMapPieceObject( setPoints[ index ] );
 				if( mapPieceObject.GetStateData().GimicId == 0 )
 				{
-					m_SetGuardPoint = setPoints[ length ];
+					m_SetGuardPoint = setPoints[ index ];
 					break;
 				}
 			}
@@ -144,7 +144,7 @@ public class MapGimicViewController : MonoBehaviour
 		{
 			if( Singleton<GameSystem>.Instance.GetGameRecordData().m_GuardList[ height ] != 0 )
 			{
-				this.SetGuard( new IntVector2( 0 , height ), 203 );
+				this.SetGuard( new IntVector2( 0 , height ), (int)MapGimicId.PUNCH_GUARD );
 			}
 		}
 	}
@@ -164,7 +164,7 @@ public class MapGimicViewController : MonoBehaviour
 			Singleton<GameSystem>.Instance.GetGameRecordData().m_GuardList[ i ] = 0;
 			MapPieceObject mapPieceObject = ViewControllerManager.Instance.
 				MapViewController.GetMapPieceObject( setPoints[ i ] );
-			if( mapPieceObject.GetStateData().GimicId == 203 )
+			if( mapPieceObject.GetStateData().GimicId == (int)MapGimicId.PUNCH_GUARD )
 			{
 				Singleton<GameSystem>.Instance.GetGameRecordData().m_GuardList[ i ] = 1;
 			}

@@ -100,16 +100,16 @@ public class FastForwardViewController : MonoBehaviour
 			{
 				this.m_Ratio = 0f;
 			}
-			float value = Lerp.Linear(this.m_Ratio, 0f, 180f);
-			float value2 = Mathf.Sin(0.0174532924f * value);
-			float a = Lerp.Linear(value2, 0f, 1f);
+			float angle = Lerp.Linear(this.m_Ratio, 0f, 180f);
+			float wave = Mathf.Sin(Mathf.Deg2Rad * angle);
+			float alpha = Lerp.Linear(wave, 0f, 1f);
 			Color color = this.m_Message.color;
-			color.a = a;
+			color.a = alpha;
 			this.m_Message.color = color;
 			color = this.m_MessageOutLine.effectColor;
-			color.a = a;
+			color.a = alpha;
 			this.m_MessageOutLine.effectColor = color;
-			this.m_Finger.transform.localPosition = Lerp.Linear(value2, new Vector3(645f, -420f, 0f), new Vector3(645f, -400f, 0f));
+			this.m_Finger.transform.localPosition = Lerp.Linear(wave, new Vector3(645f, -420f, 0f), new Vector3(645f, -400f, 0f));
 		}
 		if (Input.touchCount == 0)
 		{

@@ -28,8 +28,8 @@ public class MissEffectViewController : MonoBehaviour
 				this.m_IsFlash = false;
 				this.m_FlashImage.gameObject.SetActive(false);
 			}
-			float value = Lerp.Linear(this.m_Ratio, 0f, 360f);
-			float t = Mathf.Abs(Mathf.Sin(0.0174532924f * value));
+			float angle = Lerp.Linear(this.m_Ratio, 0f, 360f);
+			float t = Mathf.Abs(Mathf.Sin(Mathf.Deg2Rad * angle));
 			Color color = this.m_FlashImage.color;
 			color.a = Lerp.EaseOutQuad(t, 0f, 0.3f);
 			this.m_FlashImage.color = color;

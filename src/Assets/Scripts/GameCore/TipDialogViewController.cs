@@ -21,8 +21,8 @@ public class TipDialogViewController : MonoBehaviour
 	}
 	public void ShowTutorial(int tipCount)
 	{
-		string s = string.Format("TUTORIAL_TIP{0}_MESSAGE", tipCount);
-		this.m_TipDescription.text = TextResources.GetByKey(s);
+		string key = string.Format("TUTORIAL_TIP{0}_MESSAGE", tipCount);
+		this.m_TipDescription.text = TextResources.GetByKey(key);
 		this.m_TipDescription.font = Singleton<ResourceManager>.Instance.GetFont();
 		this.m_TipNpcVehicleAnimation.gameObject.SetActive(false);
 		this.m_TipNpcAnimation.gameObject.SetActive(tipCount == 1);
@@ -30,7 +30,7 @@ public class TipDialogViewController : MonoBehaviour
 		if (tipCount == 1)
 		{
 			this.m_TipNpcAnimation.Init(1, false);
-			this.m_TipNpcAnimation.ChangeState(2);
+			this.m_TipNpcAnimation.ChangeState(NpcCharacterAnimation.STATE.MOVE_LOOP);
 		}
 		else if (tipCount == 2)
 		{
@@ -43,28 +43,28 @@ public class TipDialogViewController : MonoBehaviour
 		this.m_TipImage.gameObject.SetActive(false);
 		this.m_TipNpcAnimation.gameObject.SetActive(true);
 		this.m_TipNpcVehicleAnimation.gameObject.SetActive(npcVehicleId != 0);
-		string s = string.Empty;
+		string key = string.Empty;
 		if (npcVehicleId != 0)
 		{
-			s = string.Format("NPC_VEHICLE_DESCRIPTION_ID_{0}", npcVehicleId);
+			key = string.Format("NPC_VEHICLE_DESCRIPTION_ID_{0}", npcVehicleId);
 		}
 		else
 		{
-			s = string.Format("NPC_DESCRIPTION_ID_{0}", npcId);
+			key = string.Format("NPC_DESCRIPTION_ID_{0}", npcId);
 		}
-		this.m_TipDescription.text = TextResources.GetByKey(s);
+		this.m_TipDescription.text = TextResources.GetByKey(key);
 		this.m_TipDescription.font = Singleton<ResourceManager>.Instance.GetFont();
 		if (npcVehicleId != 0)
 		{
 			this.m_TipNpcAnimation.Init(npcId, true);
 			this.m_TipNpcAnimation.ChangeState(14);
 			this.m_TipNpcVehicleAnimation.Init(npcVehicleId, true);
-			this.m_TipNpcVehicleAnimation.ChangeState(2);
+			this.m_TipNpcVehicleAnimation.ChangeState(NPC_VEHICLE_STATE.WALK);
 		}
 		else
 		{
 			this.m_TipNpcAnimation.Init(npcId, true);
-			this.m_TipNpcAnimation.ChangeState(2);
+			this.m_TipNpcAnimation.ChangeState(NpcCharacterAnimation.STATE.MOVE_LOOP);
 		}
 		this.Show();
 	}

@@ -8,20 +8,20 @@ public class NpcChecker : MonoBehaviour
     private const int GIMIC_WARP_OUT = 8;
     private const int GIMIC_LADDER_SIDE = 101;
     private const int GIMIC_DOG_HOUSE = 102;
-    private const int GIMIC_BELT_SMELL = 103;
-    private const int GIMIC_BELT_BLACK = 104;
+    private const int GIMIC_SPRING = 103;
+    private const int GIMIC_BANANA = 104;
     private const int GIMIC_DESTINATION_GUARD = 203;
-    private const int GIMIC_BELT_SWITCH = 304;
+    private const int GIMIC_BOND = 304;
     private const int GIMIC_SUPER_DOG_HOUSE = 305;
 
     // ギミック爆弾Id
     private const int BEAT_NONE = 0;
     private const int BEAT_BOMB = 2;
-    private const int BEAT_BOMB_MIN = 3;
-    private const int BEAT_BOMB_MEDIUM = 4;
-    private const int BEAT_BOMB_SHORT = 5;
-    private const int BEAT_BORING_BOMB = 6;
-    private const int BEAT_FENCE = 7;
+    private const int BEAT_DYNAMITE = 3;
+    private const int BEAT_ELECTRO_SHOCK = 4;
+    private const int BEAT_MINE = 5;
+    private const int BEAT_ROCK_FALL = 6;
+    private const int BEAT_WATER_FALL = 7;
 
     // マップId
     private const int MAP_FAILURE_GROUND = 1001;
@@ -30,19 +30,19 @@ public class NpcChecker : MonoBehaviour
     // NPC種別Id
     private const int NPC_BOY = 2;
     private const int NPC_FAT = 3;
-    private const int NPC_WARP_OUT = 101;
-    private const int NPC_NUKE = 1001;
-    private const int NPC_NUKE_OUT = 1002;
+    private const int NPC_ALLY = 101;
+    private const int NPC_AD_ITEM = 1001;
+    private const int NPC_AD_HEART = 1002;
 
     // NPCギミックId
     private const int NPC_GIMIC_1 = 1;
     private const int NPC_GIMIC_2 = 2;
 
     // 乗り物Id
-    private const int VEHICLE_BIKE = 2;
+    private const int VEHICLE_CAR = 2;
 
     // NPCの向き
-    private const int DIRECTION_DOWN = 4;
+    private const int DIRECTION_LEFT = 4;
 
     private MapViewController m_MapViewController;
 
@@ -232,11 +232,11 @@ public class NpcChecker : MonoBehaviour
         switch( mapPieceStateData.GimicBeatId )
         {
             case BEAT_BOMB:
-            case BEAT_BOMB_MIN:
-            case BEAT_BOMB_MEDIUM:
-            case BEAT_BOMB_SHORT:
-            case BEAT_BORING_BOMB:
-            case BEAT_FENCE:
+            case BEAT_DYNAMITE:
+            case BEAT_ELECTRO_SHOCK:
+            case BEAT_MINE:
+            case BEAT_ROCK_FALL:
+            case BEAT_WATER_FALL:
 
                 result = ActionBeat( mapPieceStateData.GimicBeatId, m_CheckPt );
                 break;
@@ -258,7 +258,7 @@ public class NpcChecker : MonoBehaviour
             m_NpcObject.StartMove( 4 );
             mapGimicBeatObject.StartAnimation();
             
-            if( gimicId != BEAT_FENCE )
+            if( gimicId != BEAT_WATER_FALL )
             {               
                 m_NpcObject.StartDeadAnimation( mapGimicBeatObject.GetGimicId() );
             }
@@ -270,7 +270,7 @@ public class NpcChecker : MonoBehaviour
         {
             m_NpcObject.StartMove( 4 );
             
-            if( gimicId != BEAT_FENCE )
+            if( gimicId != BEAT_WATER_FALL )
             {
                 m_NpcObject.StartDeadAnimation( mapGimicBeatObject.GetGimicId() );
             }
@@ -335,9 +335,9 @@ public class NpcChecker : MonoBehaviour
 
                 if( mapPieceStateData.IsOnGimicDisappear == false )
                 {
-                    if( m_NpcId != NPC_NUKE &&
-                        m_NpcId != NPC_NUKE_OUT &&
-                        m_NpcId != NPC_WARP_OUT )
+                    if( m_NpcId != NPC_AD_ITEM &&
+                        m_NpcId != NPC_AD_HEART &&
+                        m_NpcId != NPC_ALLY )
                     {
                         isCheck = true;
                     }
@@ -416,9 +416,9 @@ public class NpcChecker : MonoBehaviour
         switch( gimicId )
         {
             // エフェクトのギミック
-            case GIMIC_BELT_SMELL:
-            case GIMIC_BELT_BLACK:
-            case GIMIC_BELT_SWITCH:
+            case GIMIC_SPRING:
+            case GIMIC_BANANA:
+            case GIMIC_BOND:
 
                 // 使用したギミックの座標を更新する
                 m_NpcObject.UpdateUsedGimicMapPoint( m_CheckPt );
@@ -450,11 +450,11 @@ public class NpcChecker : MonoBehaviour
         {
             // 爆弾
             case BEAT_BOMB:
-            case BEAT_BOMB_MIN:
-            case BEAT_BOMB_MEDIUM:
-            case BEAT_BOMB_SHORT:
-            case BEAT_BORING_BOMB:
-            case BEAT_FENCE:
+            case BEAT_DYNAMITE:
+            case BEAT_ELECTRO_SHOCK:
+            case BEAT_MINE:
+            case BEAT_ROCK_FALL:
+            case BEAT_WATER_FALL:
 
                 return CheckMapBomb();
         }
@@ -508,7 +508,7 @@ public class NpcChecker : MonoBehaviour
         if( m_NpcId == NPC_BOY )
         {
             // 下の方向の場合
-            if( m_NpcDirection != DIRECTION_DOWN )
+            if( m_NpcDirection != DIRECTION_LEFT )
             {
                 return false;
             }
@@ -600,7 +600,7 @@ public class NpcChecker : MonoBehaviour
     //
     private bool CheckNpcGimic()
     {
-        if( m_CheckGimicIds[4] == BEAT_BOMB_SHORT && m_NpcGimicId == NPC_GIMIC_2 )
+        if( m_CheckGimicIds[4] == BEAT_MINE && m_NpcGimicId == NPC_GIMIC_2 )
         {
             MapPieceObject mapPieceObject = m_MapViewController.GetMapPieceObject( m_CheckPt.x - 1, m_CheckPt.y );
             MapPieceStateData mapPieceStateData = mapPieceObject.GetStateData();
@@ -642,7 +642,7 @@ public class NpcChecker : MonoBehaviour
         {
             // 現在地／下地のギミック正常チェック用
             bool isCurrentCheck = false;
-            bool isLeftCheck = false;
+            bool isDownCheck = false;
 
             // 現在地の確認
             MapPieceObject mapPieceObject = m_MapViewController.GetMapPieceObject( m_CheckPt );
@@ -666,12 +666,12 @@ public class NpcChecker : MonoBehaviour
                 if( mapPieceStateData.IsOnUseGimic == false &&
                     mapPieceStateData.IsOnGimicDisappear == false )
                 {
-                    isLeftCheck = true;
+                    isDownCheck = true;
                 }
             }
 
             // 地面チェックが（OK, OK）の場合、どちらか一方にする
-            if( isCurrentCheck == true && isLeftCheck == true )
+            if( isCurrentCheck == true && isDownCheck == true )
             {
                 // ランダムで決める
                 int count = UnityEngine.Random.Range( 0, 2 );
@@ -679,16 +679,16 @@ public class NpcChecker : MonoBehaviour
                 if( count == 0 )
                 {
                     isCurrentCheck = true;
-                    isLeftCheck = false;
+                    isDownCheck = false;
                 }
                 else
                 {
                     isCurrentCheck = false;
-                    isLeftCheck = true;
+                    isDownCheck = true;
                 }
             }
 
-            if( isCurrentCheck == false && isLeftCheck == false )
+            if( isCurrentCheck == false && isDownCheck == false )
             {
                 return false;
             }
@@ -701,7 +701,7 @@ public class NpcChecker : MonoBehaviour
             }
 
             // 下地の場合
-            if( isLeftCheck == true )
+            if( isDownCheck == true )
             {
                 mapPieceObject = m_MapViewController.GetMapPieceObject( m_CheckPt.x, m_CheckPt.y + 1 );
                 mapPieceStateData = mapPieceObject.GetStateData();
@@ -738,7 +738,7 @@ public class NpcChecker : MonoBehaviour
             }
 
             // はしごを下地に登録する
-            if( isLeftCheck == true )
+            if( isDownCheck == true )
             {
                 m_NpcObject.StartSetLadder( true );
             }
@@ -770,7 +770,7 @@ public class NpcChecker : MonoBehaviour
             case GIMIC_LADDER:
 
                 // バイクの場合
-                if( m_NpcVehicleId == VEHICLE_BIKE )
+                if( m_NpcVehicleId == VEHICLE_CAR )
                 {
                     // 乗ることはできない
                     gimicId = GIMIC_NONE;
@@ -788,7 +788,7 @@ public class NpcChecker : MonoBehaviour
             case GIMIC_LADDER_SIDE:
 
                 // バイクの場合
-                if( m_NpcVehicleId == VEHICLE_BIKE )
+                if( m_NpcVehicleId == VEHICLE_CAR )
                 {
                     // 乗ることはできない
                     gimicId = GIMIC_NONE;
@@ -855,7 +855,7 @@ public class NpcChecker : MonoBehaviour
                 }
 
                 // バイクの場合
-                if( m_NpcVehicleId == VEHICLE_BIKE )
+                if( m_NpcVehicleId == VEHICLE_CAR )
                 {
                     // 乗ることはできない
                     gimicId = GIMIC_NONE;
@@ -867,7 +867,7 @@ public class NpcChecker : MonoBehaviour
             case GIMIC_LADDER_SIDE:
 
                 // バイクの場合
-                if( m_NpcVehicleId == VEHICLE_BIKE )
+                if( m_NpcVehicleId == VEHICLE_CAR )
                 {
                     // 乗ることはできない
                     gimicId = GIMIC_NONE;
@@ -913,7 +913,7 @@ public class NpcChecker : MonoBehaviour
             int gimicBeatId = mapPieceStateData.GimicBeatId;
 
             // ギミック爆弾5だった場合
-            if( gimicBeatId == BEAT_BOMB_SHORT )
+            if( gimicBeatId == BEAT_MINE )
             {
                 return gimicBeatId;
             }
