@@ -19,7 +19,7 @@ public class UseGimicDescriptionViewController : MonoBehaviour
 	private Vector3 m_EndPosition;
 	private float m_Time;
 	private float m_Ratio;
-	private float m_ElapseTime;
+	private float m_WaitTime;
 	private STATE m_State;
 
 	public void Init()
@@ -54,7 +54,7 @@ public class UseGimicDescriptionViewController : MonoBehaviour
 		if(isContinue == false)
 		{
 			m_Time = 0;
-			m_ElapseTime = 10;
+			m_WaitTime = 10;
 		}
 
 		gameObject.SetActive(true);
@@ -79,7 +79,7 @@ public class UseGimicDescriptionViewController : MonoBehaviour
 			case STATE.CHECK_LOOP:
 			{
 				m_Time += Time.unscaledDeltaTime;
-				if(m_Time < m_ElapseTime)
+				if(m_Time < m_WaitTime)
 				{
 					break;
 				}

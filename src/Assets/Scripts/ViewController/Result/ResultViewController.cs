@@ -95,7 +95,7 @@ public class ResultViewController : MonoBehaviour
 
 	private void Update()
 	{
-		float num;
+		float positionY;
 		switch (this.m_State)
 		{
 		case ResultViewController.STATE.SAVE_USER_DATA_INIT:
@@ -127,10 +127,10 @@ public class ResultViewController : MonoBehaviour
 			{
 				this.m_ResultUsedGimicObjects[i].Init(gimicIds[i], recordData.GetUseGimicTotalCount(gimicIds[i]));
 			}
-			num = (float)this.GetResultIconId();
+			int iconId = this.GetResultIconId();
 			this.m_IconImage.texture = null;
-			this.m_IconImage.texture = Singleton<ResourceManager>.Instance.LoadResultIconTexture((int)num);
-			this.m_IconText.text = MasterData.TextResources.GetByKey(string.Format("RESULT_ICON_MESSAGE_{0}", (int)num));
+			this.m_IconImage.texture = Singleton<ResourceManager>.Instance.LoadResultIconTexture(iconId);
+			this.m_IconText.text = MasterData.TextResources.GetByKey(string.Format("RESULT_ICON_MESSAGE_{0}", iconId));
 			this.m_IconText.font = Singleton<ResourceManager>.Instance.GetFont();
 			this.ChangeState(ResultViewController.STATE.SHOW_PARAM_LOOP);
 			break;
@@ -152,8 +152,8 @@ public class ResultViewController : MonoBehaviour
 				this.m_Ratio = 1f;
 				this.ChangeState(ResultViewController.STATE.VALUE_COUNT_INIT);
 			}
-			num = Util.Lerp.EaseOutBack(this.m_Ratio, this.START_POSITION.y, 0f);
-			this.m_CacheTransform.localPosition = new Vector3(0f, num, 0f);
+			positionY = Util.Lerp.EaseOutBack(this.m_Ratio, this.START_POSITION.y, 0f);
+			this.m_CacheTransform.localPosition = new Vector3(0f, positionY, 0f);
 			break;
 		case ResultViewController.STATE.VALUE_COUNT_INIT:
 		{
@@ -167,12 +167,12 @@ public class ResultViewController : MonoBehaviour
 			{
 				continueTotalCount = 99;
 			}
-			int num2 = Singleton<ViewControllerManager>.Instance.ScoreViewController.GetScore() - continueTotalCount;
-			if (num2 < 0)
+			int score = Singleton<ViewControllerManager>.Instance.ScoreViewController.GetScore() - continueTotalCount;
+			if (score < 0)
 			{
-				num2 = 0;
+				score = 0;
 			}
-			this.m_ScoreObject.Setup("SCORE", num2);
+			this.m_ScoreObject.Setup("SCORE", score);
 			this.m_StageObject.Setup("STAGE", Singleton<StageManager>.Instance.GetCurrentTotalStageNum());
 			this.ChangeState(ResultViewController.STATE.VALUE_COUNT_LOOP);
 			break;
@@ -308,16 +308,16 @@ public class ResultViewController : MonoBehaviour
 		string event_id = string.Format("stage-{0}", currentTotalStageNum);
 		Singleton<TapjoyManager>.Instance.Tracking("result", "result-stage", event_id, null, 0L);
 		Singleton<GameSystem>.Instance.SaveUserData();
-		bool flag = false;
+		bool isShowTutorial = false;
 		if (Singleton<GameSystem>.Instance.GetUserRecordData().TotalPlayCount <= 3)
 		{
-			flag = true;
+			isShowTutorial = true;
 			if (Singleton<GameSystem>.Instance.GetUserRecordData().MaxStage > 1)
 			{
-				flag = false;
+				isShowTutorial = false;
 			}
 		}
-		if (flag)
+		if (isShowTutorial)
 		{
 			Singleton<DialogManager>.Instance.MessageDialogViewController.ShowDialogForTutorial(delegate
 			{
@@ -351,9 +351,9 @@ public class ResultViewController : MonoBehaviour
 	private bool IsShowReview()
 	{
 		int num = 3;
-		DateTime d = new DateTime(Singleton<GameSystem>.Instance.GetUserData().ReviewedTime);
-		DateTime d2 = d.AddMonths(1);
-		if (d2 > DateTime.Now)
+		DateTime reviewedTime = new DateTime(Singleton<GameSystem>.Instance.GetUserData().ReviewedTime);
+		DateTime nextReviewTime = reviewedTime.AddMonths(1);
+		if (nextReviewTime > DateTime.Now)
 		{
 			return false;
 		}
@@ -486,10 +486,10 @@ public class ResultViewController : MonoBehaviour
 		}
 		string imagePath = Application.persistentDataPath + "/" + file;
 		int score = Singleton<ViewControllerManager>.Instance.ScoreViewController.GetScore();
-		string text = string.Format(MasterData.TextResources.GetByKey("RESULT_SHARE_TITLE"), score);
-		text += " #trapdagang";
-		text += string.Format("\n{0}", Singleton<GameSystem>.Instance.GetIntentPublicUrlForResult());
-		Singleton<ShareManager>.Instance.Share(text, imagePath, Singleton<GameSystem>.Instance.GetIntentPublicUrlForResult(), string.Empty);
+		string message = string.Format(MasterData.TextResources.GetByKey("RESULT_SHARE_TITLE"), score);
+		message += " #trapdagang";
+		message += string.Format("\n{0}", Singleton<GameSystem>.Instance.GetIntentPublicUrlForResult());
+		Singleton<ShareManager>.Instance.Share(message, imagePath, Singleton<GameSystem>.Instance.GetIntentPublicUrlForResult(), string.Empty);
 		Singleton<ShareManager>.Instance.CallSetCloseCallback(delegate
 		{
 			Singleton<TapjoyManager>.Instance.Tracking("share", "share-total", "intent", "result", 0L);
@@ -520,14 +520,14 @@ public class ResultViewController : MonoBehaviour
 			Singleton<LoadingManager>.Instance.Hide();
 			int score = Singleton<ViewControllerManager>.Instance.ScoreViewController.GetScore();
 			string caption = string.Format(MasterData.TextResources.GetByKey("RESULT_SHARE_TITLE"), score);
-			string text = MasterData.TextResources.GetByKey("RESULT_SHARE_MESSAGE");
+			string message = MasterData.TextResources.GetByKey("RESULT_SHARE_MESSAGE");
 			if (isSuccess)
 			{
-				Singleton<FacebookManager>.Instance.ShareLink(Singleton<GameSystem>.Instance.GetAppLink(), Singleton<GameSystem>.Instance.GetImageUrl(), caption, text);
+				Singleton<FacebookManager>.Instance.ShareLink(Singleton<GameSystem>.Instance.GetAppLink(), Singleton<GameSystem>.Instance.GetImageUrl(), caption, message);
 			}
 			else
 			{
-				Singleton<FacebookManager>.Instance.ShareLinkNotImage(Singleton<GameSystem>.Instance.GetAppLink(), caption, text);
+				Singleton<FacebookManager>.Instance.ShareLinkNotImage(Singleton<GameSystem>.Instance.GetAppLink(), caption, message);
 			}
 		});
 	}

@@ -62,11 +62,11 @@ public class TopButtonViewController : MonoBehaviour
     }
 
     public void Init(
-        Action<int> callbackStargStage,
+        Action<int> callbackStartStage,
         Action callbackLoadStartStage)
     {
         this.m_IsClickButton = false;
-        this.m_CallbackStartStage = callbackStargStage;
+        this.m_CallbackStartStage = callbackStartStage;
         this.m_CallbackLoadStartStage = callbackLoadStartStage;
 
         var gameStartCost = Singleton<GameSystem>.Instance.CalcGameStartByStageId(1);
@@ -107,8 +107,7 @@ public class TopButtonViewController : MonoBehaviour
     private bool IsActiveButton()
     {
         var record = Singleton<GameSystem>.Instance.GetUserRecordData();
-        bool isActive = (record.TotalPlayCount >= 1);
-        return isActive;
+        return (record.TotalPlayCount >= 1);
     }
 
     private void SetActiveAllButtons()

@@ -91,8 +91,8 @@ public class TopPlayerRecordViewController : MonoBehaviour
 		m_CallbackHide = callbackHide;
 
 		// max play count
-		var maxPlayCount = Singleton<GameSystem>.Instance.GetUserRecordData().TotalPlayCount;
-		if (maxPlayCount != 0)
+		var recordValue = Singleton<GameSystem>.Instance.GetUserRecordData().TotalPlayCount;
+		if (recordValue != 0)
 		{
 			m_MaxPlayCount.text = string.Format(MasterData.TextResources.GetByKey("RECORD_TOTAL_PLAY"),
 				Singleton<GameSystem>.Instance.GetUserRecordData().TotalPlayCount);
@@ -104,8 +104,8 @@ public class TopPlayerRecordViewController : MonoBehaviour
 		m_MaxPlayCount.font = Singleton<ResourceManager>.Instance.GetFont();
 
 		// max wave count
-		maxPlayCount = Singleton<GameSystem>.Instance.GetUserRecordData().MaxStage;
-		if (maxPlayCount != 0)
+		recordValue = Singleton<GameSystem>.Instance.GetUserRecordData().MaxStage;
+		if (recordValue != 0)
 		{
 			m_MaxWave.text = string.Format(MasterData.TextResources.GetByKey("RECORD_MAX_WAVE"),
 				Singleton<GameSystem>.Instance.GetUserRecordData().MaxStage);
@@ -118,8 +118,8 @@ public class TopPlayerRecordViewController : MonoBehaviour
 
 
 		// max wave without continue count
-		maxPlayCount = Singleton<GameSystem>.Instance.GetUserRecordData().MaxStageWithOutContinue;
-		if (maxPlayCount != 0)
+		recordValue = Singleton<GameSystem>.Instance.GetUserRecordData().MaxStageWithOutContinue;
+		if (recordValue != 0)
 		{
 			m_MaxWaveWithOutContinue.text = string.Format(MasterData.TextResources.GetByKey("RECORD_MAX_WAVE_WITHOUT_CONTINUE"),
 				Singleton<GameSystem>.Instance.GetUserRecordData().MaxStageWithOutContinue);
@@ -131,8 +131,8 @@ public class TopPlayerRecordViewController : MonoBehaviour
 		m_MaxWaveWithOutContinue.font = Singleton<ResourceManager>.Instance.GetFont();
 
 		// max score
-		maxPlayCount = Singleton<GameSystem>.Instance.GetUserRecordData().MaxScore;
-		if (maxPlayCount != 0)
+		recordValue = Singleton<GameSystem>.Instance.GetUserRecordData().MaxScore;
+		if (recordValue != 0)
 		{
 			m_MaxScore.text = string.Format(MasterData.TextResources.GetByKey("RECORD_MAX_SCORE"),
 				Singleton<GameSystem>.Instance.GetUserRecordData().MaxScore);
@@ -144,8 +144,8 @@ public class TopPlayerRecordViewController : MonoBehaviour
 		m_MaxScore.font = Singleton<ResourceManager>.Instance.GetFont();
 
 		// max score without continue
-		maxPlayCount = Singleton<GameSystem>.Instance.GetUserRecordData().MaxScoreWithOutContinue;
-		if (maxPlayCount != 0)
+		recordValue = Singleton<GameSystem>.Instance.GetUserRecordData().MaxScoreWithOutContinue;
+		if (recordValue != 0)
 		{
 			m_MaxScoreWithOutContinue.text = string.Format(MasterData.TextResources.GetByKey("RECORD_MAX_SCORE_WITHOUT_CONTINUE"),
 				Singleton<GameSystem>.Instance.GetUserRecordData().MaxScoreWithOutContinue);
@@ -157,8 +157,8 @@ public class TopPlayerRecordViewController : MonoBehaviour
 		m_MaxScoreWithOutContinue.font = Singleton<ResourceManager>.Instance.GetFont();
 
 		// max combo
-		maxPlayCount = Singleton<GameSystem>.Instance.GetUserRecordData().MaxComboCount;
-		if (maxPlayCount != 0)
+		recordValue = Singleton<GameSystem>.Instance.GetUserRecordData().MaxComboCount;
+		if (recordValue != 0)
 		{
 			m_MaxCombo.text = string.Format(MasterData.TextResources.GetByKey("RECORE_MAX_COMBO"),
 				Singleton<GameSystem>.Instance.GetUserRecordData().MaxComboCount);
@@ -170,8 +170,8 @@ public class TopPlayerRecordViewController : MonoBehaviour
 		m_MaxCombo.font = Singleton<ResourceManager>.Instance.GetFont();
 
 		// max kill npc
-		maxPlayCount = Singleton<GameSystem>.Instance.GetUserRecordData().TotalKillNpc;
-		if (maxPlayCount != 0)
+		recordValue = Singleton<GameSystem>.Instance.GetUserRecordData().TotalKillNpc;
+		if (recordValue != 0)
 		{
 			m_MaxKillNpc.text = string.Format(MasterData.TextResources.GetByKey("RECORD_MAX_KILL_ENEMY"),
 				Singleton<GameSystem>.Instance.GetUserRecordData().TotalKillNpc);
@@ -293,21 +293,21 @@ public class TopPlayerRecordViewController : MonoBehaviour
 													{
 														Singleton<LoadingManager>.Instance.Hide();
 														var score = gameSystem.GetUserRecordData().MaxScore;
-														var title_Old = string.Format(MasterData.TextResources.GetByKey("RESULT_SHARE_TITLE"), score);
-														var message_Old = MasterData.TextResources.GetByKey("RESULT_SHARE_MESSAGE");
+														var title = string.Format(MasterData.TextResources.GetByKey("RESULT_SHARE_TITLE"), score);
+														var message = MasterData.TextResources.GetByKey("RESULT_SHARE_MESSAGE");
 
 														if( isSuccess )
 														{
 															Singleton<FacebookManager>.Instance.ShareLink(gameSystem.GetFacebookPublicUrlForRecord(),
 																														gameSystem.GetNewRecordImageUrl(),
-																														title_Old,
-																														message_Old);
+																														title,
+																														message);
 														}
 														else
 														{
 															Singleton<FacebookManager>.Instance.ShareLinkNotImage(gameSystem.GetFacebookPublicUrlForRecord(),
-																														title_Old,
-																														message_Old);
+																														title,
+																														message);
 														}
 													});
 		}
