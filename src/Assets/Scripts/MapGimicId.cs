@@ -3,7 +3,7 @@
 /// </summary>
 public enum MapGimicId : int
 {
-	DOG_BARK_ANGLE = 101,       // ハシゴ（NpcChecker: GIMIC_LADDER_SIDE）
+	LADDER = 101,               // ハシゴ（NpcChecker: GIMIC_LADDER_SIDE）
 	DOG_BARK_DOOR = 102,        // 犬小屋（NpcChecker: GIMIC_DOG_HOUSE）
 	SPRING = 103,               // バネ
 	BANANA = 104,               // バナナ

@@ -582,7 +582,7 @@ public class MapGimicObject
 
         switch (stateData.GimicId)
         {
-            case (int)MapGimicId.DOG_BARK_ANGLE:
+            case (int)MapGimicId.LADDER:
             case (int)MapGimicId.DOG_BARK_DOOR:
             case (int)MapGimicId.PUNCH_GUARD:
             case (int)MapGimicId.SPRING:

@@ -125,7 +125,7 @@ public class ShowAdDialogViewController : MonoBehaviour
 
     }
 
-    void ShowRareIteAfterAd()
+    void ShowRareItemAfterAd()
     {
         m_CloseButton.gameObject.SetActive(false);
 
@@ -312,7 +312,7 @@ public class ShowAdDialogViewController : MonoBehaviour
     {
         if (m_GimicId != 302)
         {
-            ShowRareIteAfterAd();
+            ShowRareItemAfterAd();
         }
         else
         {

@@ -369,7 +369,7 @@ public class GameCenterManager : Singleton<GameCenterManager>
 	public void SendKillNpcByBeatGimicAchievement(int gimicId, int count)
 	{
 		// ギミックを活用した実績
-		if ((int)GimmickID.Timebomb == gimicId || (int)GimmickID.Attackplus == gimicId)
+		if ((int)GimmickID.Timebomb == gimicId || (int)GimmickID.Dynamite == gimicId)
 		{
 			// 盤面用語で火力上昇と摩擦ゼロ
 			CheckAchievement(new int[] 
@@ -378,7 +378,7 @@ public class GameCenterManager : Singleton<GameCenterManager>
 					(int)AchievementID.HitEffect5
 				},count);
 		}
-		else if ((int)GimmickID.Windup == gimicId)
+		else if ((int)GimmickID.ElectroShock == gimicId)
 		{
 			// 盤面用語でパワー充填
 			CheckAchievement(new int[] 
@@ -387,7 +387,7 @@ public class GameCenterManager : Singleton<GameCenterManager>
 					(int)AchievementID.ChargeUp100
 				},count);
 		}
-		else if ((int)GimmickID.Goldenfrog == gimicId)
+		else if ((int)GimmickID.Mine == gimicId)
 		{
 			// 盤面用語で拡張
 			CheckAchievement(new int[] 

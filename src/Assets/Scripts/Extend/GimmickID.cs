@@ -4,7 +4,7 @@
 public enum GimmickID
 {
 	Timebomb = 2,       // 時限爆弾
-	Attackplus = 3,     // ダイナマイト
-	Windup = 4,         // 電気ショック
-	Goldenfrog = 5,     // 地雷
+	Dynamite = 3,       // ダイナマイト
+	ElectroShock = 4,   // 電気ショック
+	Mine = 5,           // 地雷
 }

@@ -6,8 +6,8 @@ public static class NPC_VEHICLE_STATE
 {
 	public const int WAIT = 1;          // 待機
 	public const int WALK = 2;          // 左へ移動
-	public const int TURN_LEFT = 3;     // ハシゴ（上下移動）
-	public const int TURN_RIGHT = 5;    // 右へ移動
+	public const int LADDER = 3;        // ハシゴ（上下移動）
+	public const int WALK_RIGHT = 5;    // 右へ移動
 	public const int DAMAGE_LOOP = 8;   // 破壊される
 	public const int RETIRE_LOOP = 11;  // 退場（消える）
 }

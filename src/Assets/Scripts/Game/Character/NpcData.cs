@@ -12,8 +12,8 @@ public class NpcData
 		public const int D = 2;             // 赤ちゃん（NpcChecker: NPC_BOY）
 		public const int G = 3;             // 太っちょ（NpcChecker: NPC_FAT）
 		public const int J = 4;             // 通常
-		public const int NEH = 101;         // 味方（ゴールでスコア、倒すとライフ減）
-		public const int ADNPC0 = 1001;     // アイテムを落とす
+		public const int ALLY = 101;        // 味方（ゴールでスコア、倒すとライフ減）
+		public const int ADITEM = 1001;     // アイテムを落とす
 		public const int ADHEART = 1002;    // ハートを落とす
 	}
 }

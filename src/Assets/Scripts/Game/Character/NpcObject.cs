@@ -149,8 +149,8 @@ public class NpcObject : MonoBehaviour
 		m_NpcGimicId = npcGimicId;
 		m_NpcVehicleId = vehicleId;
 
-		m_HelpAnimation.gameObject.SetActive(m_NpcId == NpcData.NPC_ID.NEH);
-		if (m_NpcId == NpcData.NPC_ID.NEH) {
+		m_HelpAnimation.gameObject.SetActive(m_NpcId == NpcData.NPC_ID.ALLY);
+		if (m_NpcId == NpcData.NPC_ID.ALLY) {
 			m_HelpAnimation.StartAnimation(true);
 		}
 
@@ -402,7 +402,7 @@ public class NpcObject : MonoBehaviour
 	//味方判定
 	public bool IsAlly()
 	{
-		return m_NpcId == NpcData.NPC_ID.NEH;
+		return m_NpcId == NpcData.NPC_ID.ALLY;
 	}
 
 	//エフェクト有効判定（他プレイヤーからの攻撃類）
@@ -515,7 +515,7 @@ public class NpcObject : MonoBehaviour
 			return;
 		}
 
-		if (m_NpcId == NpcData.NPC_ID.ADNPC0) {
+		if (m_NpcId == NpcData.NPC_ID.ADITEM) {
 			//アイテムを取得する
 			MasterData.ShopData shopData = m_NpcViewController.GetDropItemData();
 			ViewControllerManager.Instance.GimicGetEffectViewController.SetEffectObject(shopData, m_CacheTransform.position);
@@ -1077,14 +1077,14 @@ public class NpcObject : MonoBehaviour
 			ChangeMoveDirection(0);
 
 			//ボーナスキャラの場合
-			if (m_NpcId == NpcData.NPC_ID.ADNPC0 || m_NpcId == NpcData.NPC_ID.ADHEART) {
+			if (m_NpcId == NpcData.NPC_ID.ADITEM || m_NpcId == NpcData.NPC_ID.ADHEART) {
 				m_NpcViewController.SubDeployBonusCount();
 				FinishAllActionBonus();
 				return;
 			}
 
 			//味方の場合
-			if (m_NpcId == NpcData.NPC_ID.NEH) {
+			if (m_NpcId == NpcData.NPC_ID.ALLY) {
 
 				//味方の場合はスコアを加算する
 				int score = MasterData.Npcs.Get(m_NpcId).score;
@@ -1292,7 +1292,7 @@ public class NpcObject : MonoBehaviour
     {
 		if (m_Step == 0) {
 
-			if (m_NpcId != NpcData.NPC_ID.NEH) {
+			if (m_NpcId != NpcData.NPC_ID.ALLY) {
 
 				//コンボの更新を行う
 
@@ -1310,7 +1310,7 @@ public class NpcObject : MonoBehaviour
 			}
 
 			//味方ソアラの場合
-			if (m_NpcId == NpcData.NPC_ID.NEH) {
+			if (m_NpcId == NpcData.NPC_ID.ALLY) {
 				//味方の場合は、ライフを減らす
 				GameSystem.Instance.DecreaseLife();
 				//逃しアニメーションを起動する
@@ -1318,7 +1318,7 @@ public class NpcObject : MonoBehaviour
 			}
 
 			//NPC撃破数を記録する
-			if (m_NpcId != NpcData.NPC_ID.ADNPC0 && m_NpcId != NpcData.NPC_ID.ADHEART) {
+			if (m_NpcId != NpcData.NPC_ID.ADITEM && m_NpcId != NpcData.NPC_ID.ADHEART) {
 				StageManager.Instance.AddDeadNpcCount();
 				ViewControllerManager.Instance.StageWaveViewController.UpdateLeftNpcCount();
 			}
@@ -1362,7 +1362,7 @@ public class NpcObject : MonoBehaviour
 			//クリーチャーが死亡状態で、アニメーションが終了してたら表示を止める
 			if (m_CharacterObject.IsFinishDeadAnimation()) {
 				//ボーナスキャラの場合は、ポップアップダイアログを行う
-				if (m_NpcId == NpcData.NPC_ID.ADNPC0 || m_NpcId == NpcData.NPC_ID.ADHEART) {
+				if (m_NpcId == NpcData.NPC_ID.ADITEM || m_NpcId == NpcData.NPC_ID.ADHEART) {
 					ShowDeadDialog();
 				} else {
 					FinishAllAction();

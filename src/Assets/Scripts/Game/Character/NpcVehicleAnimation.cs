@@ -117,8 +117,8 @@ public class NpcVehicleAnimation : MonoBehaviour {
 
 		switch (m_State) {
 		case NPC_VEHICLE_STATE.WALK:
-		case NPC_VEHICLE_STATE.TURN_RIGHT:
-		case NPC_VEHICLE_STATE.TURN_LEFT:
+		case NPC_VEHICLE_STATE.WALK_RIGHT:
+		case NPC_VEHICLE_STATE.LADDER:
         case NPC_VEHICLE_STATE.DAMAGE_LOOP:
         case NPC_VEHICLE_STATE.RETIRE_LOOP:
                 m_IsAnimation = true;

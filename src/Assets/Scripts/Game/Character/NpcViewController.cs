@@ -302,7 +302,7 @@ public class NpcViewController : MonoBehaviour {
 		m_NpcObject[index].SetPoint(pt);
 		m_NpcObject[index].StartNpc(0);
 
-		if (npcData.npc_id == NpcData.NPC_ID.NEH) {
+		if (npcData.npc_id == NpcData.NPC_ID.ALLY) {
 			GameSystem.Instance.GetGameRecordData().AddAllySpawnCount ();
 		}
 
@@ -397,7 +397,7 @@ public class NpcViewController : MonoBehaviour {
 
             if (!isAddHeart)
             {
-                m_NpcObject[index].Init(NpcData.NPC_ID.ADNPC0, 0, 0);
+                m_NpcObject[index].Init(NpcData.NPC_ID.ADITEM, 0, 0);
                 GameSystem.Instance.GetGameRecordData().AddDeployItemNpc();
                 
             }
@@ -533,7 +533,7 @@ public class NpcViewController : MonoBehaviour {
 		}
 
 		IntVector2 pt = ViewControllerManager.Instance.MapViewController.GetNpcSpawnPointByRandom();
-		m_NpcObject[index].Init(NpcData.NPC_ID.ADNPC0, 0, 0);
+		m_NpcObject[index].Init(NpcData.NPC_ID.ADITEM, 0, 0);
 		m_NpcObject[index].SetPoint(pt);
 		m_NpcObject[index].StartNpc(1);
 	}
