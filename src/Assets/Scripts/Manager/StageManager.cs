@@ -72,7 +72,7 @@ public class StageManager : Singleton<StageManager>
 			if (m_CurrentTotalStageNum == 1)
 			return;
 			
-			int CurrentTotalStageNum = m_CurrentTotalStageNum - 1;
+			int clearedStageNum = m_CurrentTotalStageNum - 1;
 			
 			if(GameSystem.Instance.GetGameRecordData() != null) {
 				
@@ -81,15 +81,15 @@ public class StageManager : Singleton<StageManager>
 				for (int i = 0; i < gimicDatas.Length; ++i)
 				{
 					int gimicId = gimicDatas[i].id;
-					int useGimicCount = GameSystem.Instance.GetGameRecordData().GetUseGimicCountPerStage(CurrentTotalStageNum, gimicId);
+					int useGimicCount = GameSystem.Instance.GetGameRecordData().GetUseGimicCountPerStage(clearedStageNum, gimicId);
 					if(useGimicCount != 0)
-						TapjoyManager.Instance.Tracking("use_item", string.Format("use_item-stage_{0}", CurrentTotalStageNum), string.Empty, string.Empty, MasterData.Gimics.Get(gimicId).name, useGimicCount, null, 0, null, 0L);
+						TapjoyManager.Instance.Tracking("use_item", string.Format("use_item-stage_{0}", clearedStageNum), string.Empty, string.Empty, MasterData.Gimics.Get(gimicId).name, useGimicCount, null, 0, null, 0L);
 				}
 			}
 			
 			// 최초 진입할 때만 타파조이 로그를 전송
-			int MaxStage = GameSystem.Instance.GetUserRecordData().MaxStage;
-			if(MaxStage < m_CurrentTotalStageNum) {
+			int maxStage = GameSystem.Instance.GetUserRecordData().MaxStage;
+			if(maxStage < m_CurrentTotalStageNum) {
 				
 				// 신규 유저인 경우
 				if (GameSystem.Instance.GetUserData().IsFirstPlay)
@@ -97,12 +97,12 @@ public class StageManager : Singleton<StageManager>
 					// 스테이지 시작 이벤트
 					if(GameSystem.Instance.GetGameRecordData() != null) {
 						
-						string segment = string.Format("stage-{0}", CurrentTotalStageNum);
+						string segment = string.Format("stage-{0}", clearedStageNum);
 						TapjoyManager.Instance.Tracking("stage", segment, GameSystem.Instance.GetGameRecordData().GetContinueTotalCount().ToString());
 					}
 				}
 				else {
-					TapjoyManager.Instance.SetUserLevel(CurrentTotalStageNum);
+					TapjoyManager.Instance.SetUserLevel(clearedStageNum);
 				
 					if(GameSystem.Instance.GetUserRecordData() != null) {			
 						TapjoyManager.Instance.SetUserLevel(GameSystem.Instance.GetUserRecordData().TotalPlayCount + 10000);
